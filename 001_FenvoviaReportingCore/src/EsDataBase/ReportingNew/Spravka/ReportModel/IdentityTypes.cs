@@ -1,0 +1,10 @@
+namespace Fenvovia.Reporting.ReportModel
+{
+    public enum IdentityTypes
+    {
+        Passport,
+        BirthCertificate,
+        ForeignDocument,
+        Other
+    }
+}

@@ -1,0 +1,202 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Fenvovia.Reporting.Contracts;
+using Fenvovia.Reporting.Primitives;
+
+namespace Fenvovia.Reporting.PageModel
+{
+    public class TextElement : PageElement
+    {
+        private readonly string _prefix;
+
+        private string _text;
+
+        private readonly string _underlineText;
+
+        public float RotationDegrees { get; set; }
+
+        public string Prefix
+        {
+            get { return _prefix; }
+        }
+
+        public string UnderlineText
+        {
+            get { return _underlineText; }
+        }
+
+        public double TextWidth
+        {
+            get
+            {
+                BkSize bkSize = MeasureText(Prefix, FontSize, BkFontWeight.Normal, 0.0);
+                int num = ((bkSize.Width > 0.0) ? 10 : 0);
+                double num2 = Width - bkSize.Width - (double)num;
+                return MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, num2).Width;
+            }
+        }
+
+        public double TextHeight
+        {
+            get
+            {
+                BkSize bkSize = MeasureText(Prefix, FontSize, FontWeight, 0.0);
+                int num = ((bkSize.Width > 0.0) ? 10 : 0);
+                double num2 = Width - bkSize.Width - (double)num;
+                return MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, num2).Height;
+            }
+        }
+
+        public string Text
+        {
+            get { return _text; }
+            set { _text = value; }
+        }
+
+        public bool UnderlinePrefix { get; set; }
+
+        public FormattedTextSettings[] FormattedTextSettings { get; set; }
+
+        public bool NeedSeparator { get; set; }
+
+        public BkTextAlignment TextAlignment { get; set; }
+
+        public BkFontWeight FontWeight { get; set; }
+
+        public double FontSize { get; set; }
+
+        public BkBrush Brush { get; set; }
+
+        public TextElement(string prefix, string text, string underlineText, IDrawingContext drawingContext)
+        {
+            _prefix = ((prefix != null) ? prefix : string.Empty);
+            _text = ((text != null) ? text : string.Empty);
+            _underlineText = ((underlineText != null) ? underlineText : string.Empty);
+            FormattedTextSettings = null;
+            NeedSeparator = !string.IsNullOrEmpty(underlineText);
+            UnderlinePrefix = true;
+            TextAlignment = BkTextAlignment.Left;
+            FontWeight = BkFontWeight.Normal;
+            FontSize = 10.0;
+            Brush = BkBrush.Black;
+            _drawingContext = drawingContext;
+        }
+
+        private BkFormattedText GetFormattedText(string text, double fontSize, BkFontWeight fontWeight, double maxTextWidth, BkBrush brush, BkTextAlignment alignment, FormattedTextSettings[] settings)
+        {
+            if (text == Text && settings != null)
+            {
+                BkFormattedText bkFormattedText = new BkFormattedText(text, fontSize * 96.0 / 72.0, brush);
+                if (maxTextWidth > 0.0)
+                {
+                    bkFormattedText.MaxTextWidth = maxTextWidth;
+                }
+                bkFormattedText.SetFontWeight(fontWeight);
+                bkFormattedText.Trimming = BkTextTrimming.None;
+                bkFormattedText.TextAlignment = alignment;
+                FormattedTextSettings[] array = settings;
+                foreach (FormattedTextSettings formattedTextSettings in array)
+                {
+                    bkFormattedText.SetFontSize(formattedTextSettings.FontSize * 96.0 / 72.0, formattedTextSettings.StartIndex, formattedTextSettings.Count);
+                    bkFormattedText.SetFontWeight(formattedTextSettings.FontWeight, formattedTextSettings.StartIndex, formattedTextSettings.Count);
+                    bkFormattedText.SetFontStyle(formattedTextSettings.FontStyle, formattedTextSettings.StartIndex, formattedTextSettings.Count);
+                    if (formattedTextSettings.TextDecoration == BkTextDecoration.Underline)
+                    {
+                        bkFormattedText.SetTextDecorations(formattedTextSettings.TextDecoration, formattedTextSettings.StartIndex, formattedTextSettings.Count);
+                    }
+                }
+                return bkFormattedText;
+            }
+            return FTextCache.Instance.GetFormattedText(text, fontSize, fontWeight, maxTextWidth, brush, alignment);
+        }
+
+        private BkSize MeasureText(string text, double fontSize, BkFontWeight fontWeight, double maxTextWidth)
+        {
+            BkFormattedText formattedText = GetFormattedText(text, fontSize, fontWeight, maxTextWidth, Brush, TextAlignment, FormattedTextSettings);
+            return new BkSize(formattedText.Width(_drawingContext), formattedText.Height(_drawingContext));
+        }
+
+        protected override double MeasureHeight()
+        {
+            try
+            {
+                BkSize bkSize = MeasureText(Prefix, FontSize, FontWeight, 0.0);
+                int num = ((bkSize.Width > 0.0) ? 10 : 0);
+                double num2 = Width - bkSize.Width - (double)num;
+                BkSize bkSize2 = MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, num2);
+                BkSize bkSize3 = MeasureText(string.IsNullOrEmpty(UnderlineText) ? "Рр" : UnderlineText, 6.0, BkFontWeight.Normal, Width);
+                return bkSize2.Height + (NeedSeparator ? (bkSize3.Height + 2.0) : 0.0);
+            }
+            catch (Exception inner)
+            {
+                throw new Exception("MeasureHeight", inner);
+            }
+        }
+
+        private void DrawText(string text, double fontSize, BkFontWeight fontWeight, BkTextAlignment alignment, BkPoint point, double maxTextWidth)
+        {
+            DrawText(null, text, fontSize, fontWeight, alignment, Brush, point, maxTextWidth);
+        }
+
+        private void DrawText(string text, double fontSize, BkFontWeight fontWeight, BkTextAlignment alignment, BkPoint point)
+        {
+            DrawText(text, fontSize, fontWeight, alignment, point, 0.0);
+        }
+
+        private void DrawText(FormattedTextSettings[] settings, string text, double fontSize, BkFontWeight fontWeight, BkTextAlignment alignment, BkBrush brush, BkPoint point, double maxTextWidth)
+        {
+            BkFormattedText text2 = GetFormattedText(text, fontSize, fontWeight, maxTextWidth, brush, alignment, settings);
+            _drawingContext.DrawText(text2, point, RotationDegrees);
+        }
+
+        public double[] GetLinesWidths()
+        {
+            string[] array = _text.Split('\n');
+            List<double> list = new List<double>();
+            string[] array2 = array;
+            foreach (string text in array2)
+            {
+                BkFormattedText formattedText = GetFormattedText(text, FontSize, FontWeight, TextWidth, Brush, BkTextAlignment.Left, FormattedTextSettings);
+                list.Add(formattedText.Width(_drawingContext));
+            }
+            return list.ToArray();
+        }
+
+        public override void Draw()
+        {
+            BkSize bkSize = MeasureText(Prefix, FontSize, BkFontWeight.Normal, 0.0);
+            int num = ((bkSize.Width > 0.0) ? 10 : 0);
+            if (!string.IsNullOrEmpty(Prefix))
+            {
+                int num2 = (int)(TextHeight / bkSize.Height);
+                BkPoint point = new BkPoint(Location.X, Location.Y + ((TextHeight - (TextHeight / (double)num2 - bkSize.Height)) / (double)num2 - bkSize.Height + TextHeight / (double)num2 - bkSize.Height));
+                DrawText(Prefix, FontSize, BkFontWeight.Normal, TextAlignment, point);
+            }
+            if (FormattedTextSettings == null)
+            {
+                DrawText(Text, FontSize, FontWeight, TextAlignment, new BkPoint(Location.X + bkSize.Width + (double)num, Location.Y), Width - (double)num - bkSize.Width);
+            }
+            else
+            {
+                DrawText(FormattedTextSettings, Text, FontSize, BkFontWeight.Bold, TextAlignment, Brush, new BkPoint(Location.X + bkSize.Width + (double)num, Location.Y), Width - (double)num - bkSize.Width);
+            }
+            if (NeedSeparator)
+            {
+                _drawingContext.DrawLine(new BkPen(BkBrush.Black, 0.5, false), new BkPoint(Location.X + (UnderlinePrefix ? 0.0 : (bkSize.Width + 10.0)), Location.Y + TextHeight + 2.0), new BkPoint(Location.X + Width, Location.Y + TextHeight + 2.0));
+                DrawText(UnderlineText, 6.0, BkFontWeight.Normal, BkTextAlignment.Center, new BkPoint(Location.X + (UnderlinePrefix ? 0.0 : (bkSize.Width + 10.0)), Location.Y + TextHeight + 4.0), Width - (double)num - (UnderlinePrefix ? 0.0 : (bkSize.Width - 10.0)));
+            }
+        }
+
+        public double getLineHeight()
+        {
+            return MeasureText("M", FontSize, BkFontWeight.Normal, 0.0).Height;
+        }
+
+        public new object Clone()
+        {
+            TextElement textElement = (TextElement)base.Clone();
+            return (TextElement)MemberwiseClone();
+        }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenvovia.Reporting.Primitives
+{
+    public abstract class BkTransform
+    {
+        protected BkTransform()
+        {
+        }
+    }
+}

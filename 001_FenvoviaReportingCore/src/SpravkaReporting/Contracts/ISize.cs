@@ -1,0 +1,8 @@
+namespace Fenvovia.Reporting.Contracts
+{
+    public interface ISize
+    {
+        double Width { get; }
+        double Height { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fenvovia.Reporting.Contracts
+{
+    public enum OutputFormat
+    {
+        Png,
+        Tiff
+    }
+}

@@ -1,0 +1,15 @@
+namespace Fenvovia.Reporting.Primitives
+{
+    /// <summary>Представляет способ рисования кисти.</summary>
+    public enum BkBrush
+    {
+        None,
+        White,
+        Black,
+        Gray,
+        LightGray,
+        UserColor1,
+        UserColor2,
+        UserColor3,
+    };
+}

@@ -1,0 +1,7 @@
+namespace Fenvovia.Reporting.Primitives
+{
+    public enum BkFontStyle
+    {
+        Normal, Italic
+    }
+}

@@ -1,0 +1,10 @@
+namespace Fenvovia.Reporting.Primitives
+{
+    public enum BkTextAlignment
+    {
+        Left,
+        Right,
+        Center,
+        Justify,
+    }
+}

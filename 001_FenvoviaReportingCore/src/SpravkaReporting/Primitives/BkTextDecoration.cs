@@ -1,0 +1,8 @@
+namespace Fenvovia.Reporting.Primitives
+{
+    public enum BkTextDecoration
+    {
+        None,
+        Underline
+    }
+}

@@ -1,0 +1,9 @@
+namespace Fenvovia.Reporting.Primitives
+{
+    public enum BkTextTrimming
+    {
+        None,
+        CharacterEllipsis,
+        WordEllipsis,
+    }
+}
