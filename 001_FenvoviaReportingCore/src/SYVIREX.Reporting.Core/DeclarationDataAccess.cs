@@ -1,4 +1,4 @@
-using Infocom.Xsb.Model;
+using Norrivio.Xsb.Model;
 using Fenvovia.Reporting.ReportModel;
 using System;
 using System.Collections.Generic;
@@ -529,7 +529,7 @@ namespace Fenvovia.Reporting
                 double valueOrDefault = (остатокНаСчете.HasValue ? new double?((double)остатокНаСчете.GetValueOrDefault()) : new double?()) ?? 0.0;
                 accountItem.Balance = valueOrDefault;
                 accountItem.CashDeposit = account.СуммаПоступившихСредствДляПечати;
-                accountItem.Cчет = account;
+                accountItem.Счет = account;
 
                 list.Add(accountItem);
             }

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
-using Infocom.Xsb.Model;
 using Fenvovia.Reporting.Contracts;
-using Fenvovia.Reporting.Model;
 using Fenvovia.Reporting.PageModel;
 using Fenvovia.Reporting.Primitives;
 using Fenvovia.Reporting.ReportModel;

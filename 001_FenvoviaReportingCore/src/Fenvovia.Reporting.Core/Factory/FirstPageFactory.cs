@@ -5,7 +5,6 @@ using System.Text.RegularExpressions;
 using System.Xml;
 using System.Xml.XPath;
 using Norrivio.Xsb.UtilsImport.Utils;
-using Fenvovia.Encoder;
 using Fenvovia.Reporting.Contracts;
 using Fenvovia.Reporting.DTO;
 using Fenvovia.Reporting.PageModel;

@@ -44,7 +44,9 @@ namespace Fenvovia.Reporting.PageModel
             AddCell(row, column, value, textAlignment, fontWeight, 10.0, rowSpan, topAlignment);
         }
 
-        public void AddCell(int row, int column, string value, BkTextAlignment textAlignment, BkFontWeight fontWeight, double fontSize, bool rowSpan, bool topAlignment = false)
+        public void AddCell(int row, int column, string value, BkTextAlignment textAlignment = BkTextAlignment.Center, BkFontWeight fontWeight = BkFontWeight.Normal) => AddCell(row, column, value, textAlignment, fontWeight, false);
+
+        public void AddCell(int row, int column, string value, BkTextAlignment textAlignment, BkFontWeight fontWeight, double fontSize, bool rowSpan = false, bool topAlignment = false)
         {
             TableCell cell = CreateCell(row, column, value);
             cell.Width = Columns[column].Width;

@@ -152,7 +152,13 @@ namespace Fenvovia.Reporting
                 BoxBrush = BoxBrush,
                 SignBrush = SignBrush,
                 PageNumberBrush = PageNumberBrush,
+                NameBrush = NameBrush,
+                DateAndVerBrush = DateAndVerBrush,
                 EAN13DigitsBrush = EAN13DigitsBrush,
+                TotalDeclarationsInPackage = TotalDeclarationsInPackage,
+                DrawWatermark = DrawWatermark,
+                ProgramVersion = ProgramVersion,
+                BottomBoundOfData = BottomBoundOfData,
                 Notes = Notes.ToList(),
                 Elements = Elements.ToList()
             };

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Xml;
 using Fenvovia.Reporting.Contracts;
 using Fenvovia.Reporting.DTO;
-using Fenvovia.Reporting.Extensions;
 using Fenvovia.Reporting.PageModel;
 using Fenvovia.Reporting.Primitives;
 using Fenvovia.Reporting.ReportModel;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Xml;
 using Fenvovia.Reporting.Contracts;
 using Fenvovia.Reporting.DTO;
-using Fenvovia.Reporting.Extensions;
 using Fenvovia.Reporting.PageModel;
 using Fenvovia.Reporting.Primitives;
 using Fenvovia.Reporting.ReportModel;
@@ -91,7 +90,7 @@ namespace Fenvovia.Reporting.Factory
             if (value is OtherDigitalRights dr)
             {
                 int index = PageData.FinanceDigitalRights.Where(s => s is OtherDigitalRights).ToList().IndexOf(dr);
-                return Xml.SelectSingleNode($"//Цифровые_иные_права[position()={1}]").OuterXml;
+                return Xml.SelectSingleNode($"//Цифровые_иные_права[position()={index + 1}]").OuterXml;
             }
 
             return null;

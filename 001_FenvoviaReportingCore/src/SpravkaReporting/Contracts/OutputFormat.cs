@@ -3,6 +3,7 @@ namespace Fenvovia.Reporting.Contracts
     public enum OutputFormat
     {
         Png,
+        Image = Png,
         Tiff
     }
 }

@@ -11,5 +11,6 @@ namespace Fenvovia.Reporting.Primitives
         UserColor1,
         UserColor2,
         UserColor3,
+        PageNumber = Black, Name = UserColor1, DateAndVersion = UserColor2, Digit = UserColor3,
     };
 }

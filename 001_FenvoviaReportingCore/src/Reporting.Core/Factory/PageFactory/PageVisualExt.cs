@@ -248,7 +248,7 @@ namespace Fenvovia.Reporting
                 signElement.Brush = isAdditional ? BkBrush.Gray : SignBrush;
                 signElement.FormattedTextSettings = new[]
                 {
-                    new FormattedTextSettings(0, text.Length, weight: BkFontWeight.Normal, 8)
+                    new FormattedTextSettings(0, text.Length, fontWeight: BkFontWeight.Normal, 8)
                     { FontStyle = BkFontStyle.Italic }
                 };
                 signElement.Draw();

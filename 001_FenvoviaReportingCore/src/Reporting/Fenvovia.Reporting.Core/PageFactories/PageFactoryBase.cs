@@ -1,4 +1,3 @@
-using Fenvovia.Reporting.ColumnDefinitions;
 using Fenvovia.Reporting.Contracts;
 using Fenvovia.Reporting.DTO;
 using Fenvovia.Reporting.PageModel;

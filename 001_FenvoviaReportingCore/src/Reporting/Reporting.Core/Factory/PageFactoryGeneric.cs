@@ -37,7 +37,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
     /// <summary>
     /// Текст для пустой строки таблицы для указанного раздела (кроме разделов 6 и 12)
     /// </summary>
-    protected override string EmptyRow => PageData.Ownership == BkOwnership.Self ? "Не имею" : "Не имеет";
+    protected override string EmptyRow => PageData.Ownership == ReportModel.Ownership.Self ? "Не имею" : "Не имеет";
 
     protected override XmlDocument GetXml()
     {

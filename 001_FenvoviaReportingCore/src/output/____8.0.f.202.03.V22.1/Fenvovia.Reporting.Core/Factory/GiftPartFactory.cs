@@ -1,4 +1,3 @@
-using Norrivio.Xsb.UtilsImport.Extensions;
 using Norrivio.Xsb.UtilsImport.Utils;
 using Fenvovia.Reporting.Contracts;
 using Fenvovia.Reporting.DTO;
