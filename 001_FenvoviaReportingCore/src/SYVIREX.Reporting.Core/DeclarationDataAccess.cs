@@ -323,7 +323,7 @@ namespace Fenvovia.Reporting
 
             foreach (var income in incomes)
             {
-                var ps = new ProfitSource(income.СведениеОДоходе, (double)income.ВеличинаДохода.Value, income.ВидДохода.ToString() != "ДоходОтВкладовВБанкахИИныхКредитныхОрганизациях");
+                var ps = new ProfitSource(income.СведениеОДоходе, (double)income.ВеличинаДохода.Value, !(income is ИнойДоход || income is ДоходПолученныйОтСдачиИмуществаВАренду));
                 switch (income)
                 {
                     case ДоходОтВкладовВБанкахИИныхКредитныхОрганизациях _:
@@ -573,6 +573,45 @@ namespace Fenvovia.Reporting
                 drr.IdentityNumber = dr.ИдентификационныйНомер;
                 drr.TransactionDate = dr.ДатаТранзакции;
                 drr.ЦифроваяВалюта = dr;
+
+                list.Add(drr);
+            }
+
+            return list;
+        }
+
+        private List<Gift> LoadGiftsFromXsbModel(ObservableCollection<Подарок> giftsCollection)
+        {
+            var list = new List<Gift>();
+
+            foreach (var gift in giftsCollection)
+            {
+                var giftItem = new Gift();
+                giftItem.Type = GetGiftAssetType(gift);
+                giftItem.Description = gift.НаименованиеИмущества;
+                giftItem.ShortDescription = gift.НаименованиеИмуществаБезАдреса ?? "";
+                giftItem.Receiver = gift.ПриобретательИмущества;
+                giftItem.Grounds = gift.ОснованиеОтчуждения;
+
+                list.Add(giftItem);
+            }
+
+            return list;
+        }
+
+        private List<FinanceDigitalRights> LoadFinanceDigitalRightsFromXsbModel(ObservableCollection<ЦифровойАктив> digAssetsCollection)
+        {
+            var list = new List<FinanceDigitalRights>();
+
+            foreach (var da in digAssetsCollection)
+            {
+                FinanceDigitalRights drr = da is ЦифровоеПраво ? new OtherDigitalRights() : new FinanceDigitalAssets();
+                drr.RightsName = da.Наименование;
+                drr.PurchaseDate = da.ДатаПриобретения;
+                drr.TotallyAmount = da.ОбщееКоличество;
+                drr.OperatorName = da.НаименованиеОператора;
+                drr.OperatorINN = da.ИННОператора;
+                drr.OperatorOGRN = da.ОГРНОператора;
 
                 list.Add(drr);
             }

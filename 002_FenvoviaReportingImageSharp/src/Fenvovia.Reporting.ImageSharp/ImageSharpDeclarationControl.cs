@@ -62,6 +62,7 @@ namespace Fenvovia.Reporting
             byte userColor2, byte userColor3, string programVersion = "3.0.2")
         {
             _pathPreview = pathPreview;
+            EncoderSettings.Current = new ImageSharpEncoderSettings();
 
             _internalPages = new List<IPage>();
 

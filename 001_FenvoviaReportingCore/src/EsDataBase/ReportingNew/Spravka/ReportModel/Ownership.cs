@@ -1,0 +1,13 @@
+namespace Fenvovia.Reporting.ReportModel
+{
+    /// <summary>На кого заполняется справка.</summary>
+    public enum Ownership
+    {
+        Self = 0,
+        Wife,
+        Husband,
+        Child,
+        Declarant = Self,
+        Original = Self
+    }
+}
