@@ -524,7 +524,7 @@ namespace Fenvovia.Reporting
                 var accountItem = new Account();
                 accountItem.LendingAgencyNameAndAddress = account.КредитнаяОрганизацияДляПечати;
                 accountItem.TypeAndCurrency = account.ВидСчетаИВалютаДляПечати;
-                accountItem.OpeningDate = DateTime.TryParse(account.ДатаОткрытияСчетаДляПечати, out var result) ? new DateTime?(result) : new DateTime?();
+                accountItem.OpeningDate = DateTime.TryParse(account.ДатаОткрытияСчетаДляПечати, new CultureInfo("ru-RU"), DateTimeStyles.None, out var result) ? new DateTime?(result) : new DateTime?();
                 decimal? остатокНаСчете = account.ОстатокНаСчете;
                 double valueOrDefault = (остатокНаСчете.HasValue ? new double?((double)остатокНаСчете.GetValueOrDefault()) : new double?()) ?? 0.0;
                 accountItem.Balance = valueOrDefault;
