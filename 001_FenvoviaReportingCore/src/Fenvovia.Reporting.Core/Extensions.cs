@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.Linq;
 
 namespace Fenvovia.Reporting
 {
@@ -48,6 +49,12 @@ namespace Fenvovia.Reporting
         public static string FormatRU(this decimal value)
         {
             return ((double)value).FormatRU();
+        }
+
+        /// <summary>Joins the parts that are not blank, each trimmed.</summary>
+        internal static string JoinNotEmpty(string separator, params string[] parts)
+        {
+            return string.Join(separator, parts.Where(x => !x.IsNullOrWhiteSpace()).Select(x => x.Trim()));
         }
     }
 }

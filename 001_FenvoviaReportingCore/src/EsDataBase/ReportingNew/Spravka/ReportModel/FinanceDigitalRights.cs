@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace Fenvovia.Reporting.ReportModel
 {
@@ -23,8 +22,7 @@ namespace Fenvovia.Reporting.ReportModel
 
         internal static string DescribeOperator(string name, string inn, string ogrn)
         {
-            return string.Join(", ", new[] { name, string.IsNullOrWhiteSpace(inn) ? null : "ИНН " + inn.Trim(), string.IsNullOrWhiteSpace(ogrn) ? null : "ОГРН " + ogrn.Trim() }
-                .Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
+            return Extensions.JoinNotEmpty(", ", name, string.IsNullOrWhiteSpace(inn) ? null : "ИНН " + inn.Trim(), string.IsNullOrWhiteSpace(ogrn) ? null : "ОГРН " + ogrn.Trim());
         }
     }
 

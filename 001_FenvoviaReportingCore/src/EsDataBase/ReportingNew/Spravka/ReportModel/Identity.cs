@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 
 namespace Fenvovia.Reporting.ReportModel
 {
@@ -61,16 +60,11 @@ namespace Fenvovia.Reporting.ReportModel
                     break;
             }
 
-            var issued = Join(" ", IssueDate > DateTime.MinValue ? IssueDate.ToString("dd.MM.yyyy") : null, IssuedBy);
-            return Join(", ",
-                Join(" ", kind, Series, Number),
+            var issued = Extensions.JoinNotEmpty(" ", IssueDate > DateTime.MinValue ? IssueDate.ToString("dd.MM.yyyy") : null, IssuedBy);
+            return Extensions.JoinNotEmpty(", ",
+                Extensions.JoinNotEmpty(" ", kind, Series, Number),
                 issued.Length == 0 ? null : (Type == IdentityTypes.BirthCertificate ? "выдано " : "выдан ") + issued,
                 Type == IdentityTypes.ForeignDocument ? Country : null);
-        }
-
-        private static string Join(string separator, params string[] parts)
-        {
-            return string.Join(separator, parts.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
         }
     }
 }

@@ -1,5 +1,3 @@
-using System.Linq;
-
 namespace Fenvovia.Reporting.ReportModel
 {
     /// <summary>Фамилия, имя и отчество.</summary>
@@ -21,6 +19,6 @@ namespace Fenvovia.Reporting.ReportModel
         public bool PatronymicIsEmpty => string.IsNullOrWhiteSpace(Patronymic);
 
         /// <summary>"Фамилия Имя Отчество" (без отчества, если его нет).</summary>
-        public string FullName => string.Join(" ", new[] { LastName, FirstName, Patronymic }.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
+        public string FullName => Extensions.JoinNotEmpty(" ", LastName, FirstName, Patronymic);
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using Norrivio.Xsb.Model;
 
 namespace Fenvovia.Reporting.ReportModel
@@ -18,11 +17,11 @@ namespace Fenvovia.Reporting.ReportModel
             get
             {
                 var party = !string.IsNullOrWhiteSpace(LegalEntity)
-                    ? Join(LegalEntity, string.IsNullOrWhiteSpace(INN) ? null : "ИНН " + INN, string.IsNullOrWhiteSpace(OGRN) ? null : "ОГРН " + OGRN)
+                    ? FinanceDigitalRights.DescribeOperator(LegalEntity, INN, OGRN)
                     : !string.IsNullOrWhiteSpace(FIO)
-                        ? Join(FIO, BirthDate > DateTime.MinValue ? BirthDate.ToString("dd.MM.yyyy г.р.") : null)
+                        ? Extensions.JoinNotEmpty(", ", FIO, BirthDate > DateTime.MinValue ? BirthDate.ToString("dd.MM.yyyy г.р.") : null)
                         : SecondParticipant;
-                return Join(Grounds, party);
+                return Extensions.JoinNotEmpty(", ", Grounds, party);
             }
         }
 
@@ -42,10 +41,5 @@ namespace Fenvovia.Reporting.ReportModel
         public string TypeAndPeriod { get; set; }
 
         public Пользование Пользование { get; set; }
-
-        private static string Join(params string[] parts)
-        {
-            return string.Join(", ", parts.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()));
-        }
     }
 }
