@@ -13,8 +13,10 @@
 // with the reserve data (QRLib.Data.ReserveData as compact JSON: enums by name, properties at their default value
 // left out), then '\n', then the page XML.
 // Capacity: each code must fit QR version 40 at error correction level M (2331 bytes), so a page's two codes hold
-// about 4.5 KB of base64, some 20-25 KB of page XML (35-40 varied table rows). Images are 560x560 px: version 40
-// with a 2-module quiet zone at 3 px per module, i.e. 1.9 inch (179 page units) at 300 dpi.
+// about 4.5 KB of base64, some 20-25 KB of page XML (35-40 varied table rows). Images are 493x493 px, 158 page
+// units at 300 dpi: the room the title page gives its first code, from (578, 38) down to the addressee at y 196 and
+// left of the EAN-13 code at x 740 (less than the 170 units that BarcodeService asks of GetZipCompressedQrCodes).
+// ZXing draws whole-pixel modules, centred: 3 px up to version 35 with its 2-module quiet zone, 2 px above.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -73,7 +75,7 @@ namespace QRLib
     internal static class QrText
     {
         internal const int MaxVersion = 40;
-        internal const int ImagePixels = 560;
+        internal const int ImagePixels = 493;
         internal const ErrorCorrectionLevelExternal Level = ErrorCorrectionLevelExternal.M;
 
         internal static List<string> ForPage(QrCodeInfo info, string payload, int count) =>

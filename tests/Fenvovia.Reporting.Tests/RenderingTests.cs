@@ -99,11 +99,12 @@ namespace Fenvovia.Reporting.Tests
         }
 
         [Theory]
-        [InlineData(true)]
-        [InlineData(false)]
-        public void SavedPageIsA4At300DpiAndItsCodesCarryThePageData(bool titlePage)
+        [InlineData(true, false)]
+        [InlineData(false, false)]
+        [InlineData(true, true)]
+        public void SavedPageIsA4At300DpiAndItsCodesCarryThePageData(bool titlePage, bool largestCodes)
         {
-            var control = Sample.Value;
+            var control = largestCodes ? Load(TitleNeedingTheLargestCodes()) : Sample.Value;
             int index = titlePage ? 0 : control.Pages.Count - 1;
             var page = control.Pages[index];
 
@@ -194,6 +195,22 @@ namespace Fenvovia.Reporting.Tests
             Assert.Equal(fits, barcode.IsInSizeBottomQRCodes(xml, 5, DateTime.Now));
         }
 
+        /// <summary>A declaration on the spouse whose title page data needs QR codes of version 40: a long addressee
+        /// (reaching under the top-right code), a long name and long registration addresses.</summary>
+        private static Пакет TitleNeedingTheLargestCodes()
+        {
+            var пакет = SamplePackage.Build(ЗаполняетсяНа.СупругойСупруга);
+            var t = пакет.Справки[0].ТитульныйЛист;
+            var random = new Random(7);
+            string[] words = { "Свердловская", "Челябинская", "Курганская", "область", "район", "поселок", "улица", "переулок", "Верх-Исетский", "Академический" };
+            string Text() => string.Join(" ", Enumerable.Range(0, 235).Select(_ => words[random.Next(words.Length)] + random.Next(1, 999)));
+            t.НаименованиеКадровогоПодразделения = "Управление государственной службы Уральского главного управления Центрального банка Российской Федерации";
+            t.ЛичныеДанные.ДокументУдостоверяющийЛичность.Фамилия = "Петрова-Константинопольская";
+            foreach (var person in new[] { t.ЛичныеДанныеЗаявителя, t.ЛичныеДанные })
+                (person.Регистрация.Улица, person.Регистрация.ДополнительнаяИнформация) = (Text(), Text());
+            return пакет;
+        }
+
         private static ImageSharpDeclarationControl Load(Пакет пакет, Action<ImageSharpDeclarationControl> setUp = null, bool fromModel = false)
         {
             var control = new ImageSharpDeclarationControl(true, Path.Combine(Path.GetTempPath(), "fenvovia-preview"), 0, 64, 128);
@@ -235,13 +252,13 @@ namespace Fenvovia.Reporting.Tests
             ? (Math.Round(m.HorizontalResolution * 0.0254), Math.Round(m.VerticalResolution * 0.0254))
             : (m.HorizontalResolution, m.VerticalResolution);
 
-        /// <summary>Reads the 560-pixel QR code drawn at a page location. ZXing's detector now and then misses one of these
+        /// <summary>Reads the 493-pixel QR code drawn at a page location. ZXing's detector now and then misses one of these
         /// dense codes, so it is tried both as a pure code and by the finder patterns.</summary>
         private static string ReadQr(Image<L8> image, BkPoint location)
         {
             foreach (var (margin, pure) in new[] { (8, true), (8, false), (24, false) })
             {
-                var area = new Rectangle((int)Math.Round(location.X * 300 / 96) - margin, (int)Math.Round(location.Y * 300 / 96) - margin, 560 + 2 * margin, 560 + 2 * margin);
+                var area = new Rectangle((int)Math.Round(location.X * 300 / 96) - margin, (int)Math.Round(location.Y * 300 / 96) - margin, 493 + 2 * margin, 493 + 2 * margin);
                 var reader = new BarcodeReaderGeneric { Options = { PossibleFormats = new[] { BarcodeFormat.QR_CODE }, PureBarcode = pure } };
                 var result = reader.Decode(new RGBLuminanceSource(Pixels(image, area), area.Width, area.Height, RGBLuminanceSource.BitmapFormat.Gray8));
                 if (result != null)
