@@ -67,6 +67,17 @@ namespace Fenvovia.Reporting.Tests
                 .SelectMany(x => x.SelectNodes("//Счет/Атрибут[@Имя='ОстатокНаСчете']").Cast<XmlNode>()).Select(n => n.InnerText));
         }
 
+        [Fact]
+        public void IncomeTotalsFollowTheLastRowOfTheirContinuationPage()
+        {
+            var pages = Load(SamplePackage.Build(rows: 15)).Pages.Where(p => p.PartNumber == 1).ToList();
+            var rows = pages.Last().Elements.OfType<TableElement>().First().Cells.Select(c => c.Row).Distinct().OrderBy(r => r).ToList();
+
+            Assert.True(pages.Count > 1);
+            Assert.Equal(Enumerable.Range(0, rows.Count), rows);
+            Assert.Equal("Итого доход за отчетный период", Column(pages.Last(), 1).Last());
+        }
+
         [Theory]
         [InlineData(ЗаполняетсяНа.Себя, "Не имею")]
         [InlineData(ЗаполняетсяНа.НесовершеннолетнимРебенком, "Не имеет")]
@@ -131,8 +142,14 @@ namespace Fenvovia.Reporting.Tests
         [Fact]
         public void OptionsChangeWhatIsDrawn()
         {
-            var control = Load(SamplePackage.Build(), c => (c.OutputFileFormat, c.DrawWatermark) = (OutputFormat.Tiff, true));
+            var control = Load(SamplePackage.Build(), c => (c.OutputFileFormat, c.DrawWatermark, c.Scale) = (OutputFormat.Tiff, true, 0.5));
             var plain = Sample.Value;
+
+            // Scale set before the pages are built applies to them; a change of Scale keeps every page.
+            using (var half = Render(control, control.Pages.Count - 1, out _))
+                Assert.Equal((1240, 1754), (half.Width, half.Height));
+            control.Scale = 1;
+            Assert.Equal(plain.Pages.Count, control.Pages.Count);
 
             using (var marked = Render(control, 0, out var file))
             using (var unmarked = Render(plain, 0, out _))
@@ -142,10 +159,6 @@ namespace Fenvovia.Reporting.Tests
                 var middle = new Rectangle(300, 1000, 1900, 1500);
                 Assert.True(Pixels(marked, middle).Zip(Pixels(unmarked, middle)).Count(x => x.First != x.Second) > 20000);
             }
-
-            control.Scale = 0.5;
-            using (var half = Render(control, 0, out _))
-                Assert.Equal((1240, 1754), (half.Width, half.Height));
 
             foreach (var (printAddress, land) in new[] { (false, "1) Участок 600 кв. м"), (true, "1) Участок, Тверская обл.") })
             {
@@ -177,6 +190,61 @@ namespace Fenvovia.Reporting.Tests
             {
                 Directory.Delete(folder, true);
             }
+        }
+
+        [Fact]
+        public void TextStyledInPartDrawsTheRestInTheElementsWeight()
+        {
+            var control = NewControl();
+            long Draw(bool styled)
+            {
+                var dc = control.CreateDrawingContext();
+                var element = new TextElement(string.Empty, "Иванов Иван Иванович", string.Empty, dc) { Width = 400, Location = new BkPoint(100, 100) };
+                if (styled)
+                    element.FormattedTextSettings = new[] { new FormattedTextSettings(0, 6, BkFontWeight.Normal, 10) };
+                element.Draw();
+                using var stream = new MemoryStream();
+                dc.Save(stream);
+                using var image = Image.Load<L8>(stream.ToArray());
+                return Pixels(image, new Rectangle(0, 0, image.Width, image.Height)).Sum(p => 255L - p); // ink
+            }
+
+            long plain = Draw(false), styled = Draw(true);
+            Assert.InRange(styled, plain * 0.98, plain * 1.02);
+        }
+
+        [Fact]
+        public void LongWordsAndClosingQuotesGetZeroWidthSpacesOnceWithTheirStylesKept()
+        {
+            var dc = NewControl().CreateDrawingContext();
+            const string words = "абвгдежзиклмнопрстуф ООО \"Альфа\" и \"Бета\" в Москве";
+            var text = new BkFormattedText(words, 13, BkBrush.Black) { MaxTextWidth = 100 };
+            text.SetFontWeight(BkFontWeight.Bold, 5, 5);
+            text.SetFontWeight(BkFontWeight.Bold, words.IndexOf("Бета"), 4);
+            text.MeasureText(dc);
+            string stuffed = text.Text;
+
+            // One space between the letters of the long word and one after each closing quote; the styles stay on
+            // their letters, and measuring again after a change adds none.
+            Assert.Equal(words.Length + 19 + 2, stuffed.Length);
+            Assert.Equal(new[] { "ежзик", "Бета" }, text.TextRuns.OrderBy(r => r.Key.Start).Select(r => stuffed.Substring(r.Key.Start, r.Key.Length).Replace("\u200B", "")));
+            text.SetFontWeight(BkFontWeight.Normal);
+            text.MeasureText(dc);
+            Assert.Equal(stuffed, text.Text);
+
+            // A larger size over the word and beyond it counts when the word is measured.
+            var large = new BkFormattedText("Сверхдлинноеслово и ещё", 13, BkBrush.Black) { MaxTextWidth = 200 };
+            large.SetFontSize(40, 0, 23);
+            large.MeasureText(dc);
+            Assert.Contains('\u200B', large.Text);
+        }
+
+        [Fact]
+        public void CacheKeyTellsApartTextsThatDifferInCyrillicLetters()
+        {
+            string Key(string text) => BkFormattedText.getCacheKey(text, 10, BkFontWeight.Normal, 100, BkBrush.Black, BkTextAlignment.Left, null);
+
+            Assert.NotEqual(Key("Иванов"), Key("Петров"));
         }
 
         [Theory]
@@ -213,7 +281,7 @@ namespace Fenvovia.Reporting.Tests
 
         private static ImageSharpDeclarationControl Load(Пакет пакет, Action<ImageSharpDeclarationControl> setUp = null, bool fromModel = false)
         {
-            var control = new ImageSharpDeclarationControl(true, Path.Combine(Path.GetTempPath(), "fenvovia-preview"), 0, 64, 128);
+            var control = NewControl();
             if (fromModel)
                 control.LoadFromXsbModel(пакет);
             else
@@ -222,6 +290,8 @@ namespace Fenvovia.Reporting.Tests
             control.SelectedDeclarationIndex = 0;
             return control;
         }
+
+        private static ImageSharpDeclarationControl NewControl() => new(true, Path.Combine(Path.GetTempPath(), "fenvovia-preview"), 0, 64, 128);
 
         /// <summary>Every text of a page: its headings, table cells and notes.</summary>
         private static List<string> Texts(IPage page) => page.Elements

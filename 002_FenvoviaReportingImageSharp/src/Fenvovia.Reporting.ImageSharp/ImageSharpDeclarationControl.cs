@@ -312,8 +312,9 @@ namespace Fenvovia.Reporting
                 dc.Height = dc.PageHeight * newValue + 10;
                 dc.Width = dc.PageWidth * newValue;
                 dc._internalPages.ForEach(x => x.Scale = newValue);
+                if (dc._internalPages.Count == 0) return; // pages built later take the control's Scale
                 var currentPage = dc._internalPages[dc.CurrentPageNumber - 1];
-                if (dc.Pages.Count > 0)
+                if (dc.Pages.Count > 0 && !dc.Pages.Contains(currentPage))
                 {
                     IPage page = dc.Pages[0];
                     dc.RemoveChild(page);

@@ -135,6 +135,7 @@ namespace Fenvovia.Reporting.Factory
                 Location = _loc,
                 Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2),
                 NeedSeparator = true,
+                FontWeight = BkFontWeight.Bold,
                 FormattedTextSettings = (PageData.Talker.Address.Length > 0) 
                     ? 
                     new FormattedTextSettings []{
@@ -439,6 +440,7 @@ namespace Fenvovia.Reporting.Factory
 
             el.Width = PageSize.Width - (Padding.Left) - (Padding.Right * 2);
             el.FontSize = fontSize + 2;
+            el.FontWeight = BkFontWeight.Bold;
             TextElement txt2 = el;
             elements.Add(txt2);
 

@@ -179,7 +179,7 @@ namespace Fenvovia.Reporting.PageModel
             }
             else
             {
-                DrawText(FormattedTextSettings, Text, FontSize, BkFontWeight.Bold, TextAlignment, Brush, new BkPoint(Location.X + bkSize.Width + (double)num, Location.Y), Width - (double)num - bkSize.Width);
+                DrawText(FormattedTextSettings, Text, FontSize, FontWeight, TextAlignment, Brush, new BkPoint(Location.X + bkSize.Width + (double)num, Location.Y), Width - (double)num - bkSize.Width);
             }
             if (NeedSeparator)
             {

@@ -126,7 +126,7 @@ namespace Fenvovia.Reporting.Primitives
 
             for (var i = 0; i < _text.Length; i++) // check dugih rijeci (razmak poslije C poremeti formatiranje teksta:TextRuns, Text, išta --> zato stuffing)
             {
-                if (_text[i] == ' ' || _text[i] == '\n' || _text[i] == '\n')
+                if (_text[i] == ' ' || _text[i] == '\n' || _text[i] == '\u200B')
                 {
                     if (currWord.Length > longWordMinLen) checkWordLengthAndPlanStuffing(currWord, wordStart, drawingContext);
                     wordStart = i + 1;
@@ -153,8 +153,7 @@ namespace Fenvovia.Reporting.Primitives
             tempBkText.FontWeight = FontWeight;
             foreach (var textRun in _textRuns)
             {
-                if (textRun.Key.Start <= (wordStart + word.Length) && (textRun.Key.Start + textRun.Key.Length) <= (wordStart + word.Length)
-                    && (textRun.Key.Start + textRun.Key.Length) >= wordStart)
+                if (textRun.Key.Start < (wordStart + word.Length) && (textRun.Key.Start + textRun.Key.Length) > wordStart)
                 {
                     var rStart = textRun.Key.Start - wordStart; if (rStart < 0) rStart = 0;
                     var rLen = textRun.Key.Length; if (rStart + rLen > word.Length) rLen = word.Length - rStart;
@@ -185,9 +184,9 @@ namespace Fenvovia.Reporting.Primitives
                     var newTextRuns = new Dictionary<BkSpan, BkTextRun>();
                     foreach (var textRun in _textRuns)
                     {
-                        if (textRun.Key.Start <= wordToStuff.Value.WordStart + j)
+                        if (textRun.Key.Start <= wordToStuff.Value.WordStart + j * 2)
                         {
-                            if (textRun.Key.Start + textRun.Key.Length <= wordToStuff.Value.WordStart + j)
+                            if (textRun.Key.Start + textRun.Key.Length <= wordToStuff.Value.WordStart + j * 2)
                             {
                                 newTextRuns.Add(textRun.Key, textRun.Value);
                             }
@@ -220,15 +219,15 @@ namespace Fenvovia.Reporting.Primitives
             for (var i = 0; i < _text.Length; i++)
             {
                 sb.Append(_text[i]);
-                if (_text[i] == '"' && !preceedingChar.IsNullOrWhiteSpace())
+                if (_text[i] == '"' && !preceedingChar.IsNullOrWhiteSpace() && (i + 1 == _text.Length || _text[i + 1] != '\u200B'))
                 {
                     sb.Append("\u200B");
                     var newTextRuns = new Dictionary<BkSpan, BkTextRun>();
                     foreach (var textRun in _textRuns)
                     {
-                        if (textRun.Key.Start <= i)
+                        if (textRun.Key.Start <= sb.Length - 2)
                         {
-                            if (textRun.Key.Start + textRun.Key.Length <= i)
+                            if (textRun.Key.Start + textRun.Key.Length <= sb.Length - 2)
                             {
                                 newTextRuns.Add(textRun.Key, textRun.Value);
                             }
@@ -338,7 +337,7 @@ namespace Fenvovia.Reporting.Primitives
                 }
             }
 
-            var inputBytes = System.Text.Encoding.ASCII.GetBytes(keySb.ToString());
+            var inputBytes = System.Text.Encoding.UTF8.GetBytes(keySb.ToString());
             var hash = md5.ComputeHash(inputBytes);
             var sb = new StringBuilder();
             for (var i = 0; i < hash.Length; i++)

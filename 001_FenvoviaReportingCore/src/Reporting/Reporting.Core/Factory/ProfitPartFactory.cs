@@ -162,9 +162,9 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
             }
 
             // Сгенерировать строку итого
-            table.AddCell(_row + increase + 1, 0, (PageData.Profit.Source.Count - PageData.Profit.Source.Where(x => !x.IsPrincipalSource).Count() + 2).ToString(), BkTextAlignment.Center, BkFontWeight.Bold);
-            table.AddCell(_row + increase + 1, 1, "Итого доход за отчетный период", BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(_row + increase + 1, 2, PageData.Profit.Total.ToString("### ### ### ##0.00"), BkTextAlignment.Right, BkFontWeight.Bold);
+            table.AddCell(table.RowCount + 1, 0, (PageData.Profit.Source.Count - PageData.Profit.Source.Where(x => !x.IsPrincipalSource).Count() + 2).ToString(), BkTextAlignment.Center, BkFontWeight.Bold);
+            table.AddCell(table.RowCount, 1, "Итого доход за отчетный период", BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(table.RowCount, 2, PageData.Profit.Total.ToString("### ### ### ##0.00"), BkTextAlignment.Right, BkFontWeight.Bold);
             if ((table.Location.Y + table.Height) >= page.BottomBoundOfData)
             {
                 table.RemoveRow(table.RowCount);
