@@ -162,9 +162,10 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
             }
 
             // Сгенерировать строку итого
-            table.AddCell(table.RowCount + 1, 0, (PageData.Profit.Source.Count - PageData.Profit.Source.Where(x => !x.IsPrincipalSource).Count() + 2).ToString(), BkTextAlignment.Center, BkFontWeight.Bold);
-            table.AddCell(table.RowCount, 1, "Итого доход за отчетный период", BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(table.RowCount, 2, PageData.Profit.Total.ToString("### ### ### ##0.00"), BkTextAlignment.Right, BkFontWeight.Bold);
+            var totalRow = table.RowCount + 1;
+            table.AddCell(totalRow, 0, (PageData.Profit.Source.Count - PageData.Profit.Source.Where(x => !x.IsPrincipalSource).Count() + 2).ToString(), BkTextAlignment.Center, BkFontWeight.Bold);
+            table.AddCell(totalRow, 1, "Итого доход за отчетный период", BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(totalRow, 2, PageData.Profit.Total.ToString("### ### ### ##0.00"), BkTextAlignment.Right, BkFontWeight.Bold);
             if ((table.Location.Y + table.Height) >= page.BottomBoundOfData)
             {
                 table.RemoveRow(table.RowCount);
