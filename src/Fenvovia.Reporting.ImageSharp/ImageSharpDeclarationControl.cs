@@ -74,14 +74,13 @@ namespace Fenvovia.Reporting
             Width = PageWidth * Scale;
             Padding = new BkThickness(95, 0, 38, 0);
 
-            var font = AppDomain.CurrentDomain.BaseDirectory;
             CurrentPageNumber = 1;
 
             _fontCollection = new FontCollection();
-            _fontCollection.Add($"{font}Fonts{Path.DirectorySeparatorChar}ARIAL.TTF");
-            _fontCollection.Add($"{font}Fonts{Path.DirectorySeparatorChar}ARIALI.TTF");
-            _fontCollection.Add($"{font}Fonts{Path.DirectorySeparatorChar}ARIALBI.TTF");
-            _fontCollection.Add($"{font}Fonts{Path.DirectorySeparatorChar}ARIALBD.TTF");
+            _fontCollection.Add($"{_path}Fonts{Path.DirectorySeparatorChar}ARIAL.TTF");
+            _fontCollection.Add($"{_path}Fonts{Path.DirectorySeparatorChar}ARIALI.TTF");
+            _fontCollection.Add($"{_path}Fonts{Path.DirectorySeparatorChar}ARIALBI.TTF");
+            _fontCollection.Add($"{_path}Fonts{Path.DirectorySeparatorChar}ARIALBD.TTF");
 
 
             var fontName = "Arial";
@@ -286,12 +285,10 @@ namespace Fenvovia.Reporting
             Pages.Add(element);
         }
 
-        private static void OnPrintAddressChanged(ImageSharpDeclarationControl d, bool oldValue, bool newValue)
+        private static void OnPrintAddressChanged(ImageSharpDeclarationControl dc, bool oldValue, bool newValue)
         {
-            if (d != null)
+            if (dc != null)
             {
-                var dc = d;
-
                 dc.Pages.Clear();
                 dc._internalPages.Clear();
 
@@ -304,11 +301,10 @@ namespace Fenvovia.Reporting
             }
         }
 
-        private static void OnScaleChanged(ImageSharpDeclarationControl d, double oldValue, double newValue)
+        private static void OnScaleChanged(ImageSharpDeclarationControl dc, double oldValue, double newValue)
         {
-            if (d != null)
+            if (dc != null)
             {
-                var dc = d;
                 dc.Height = dc.PageHeight * newValue + 10;
                 dc.Width = dc.PageWidth * newValue;
                 dc._internalPages.ForEach(x => x.Scale = newValue);
