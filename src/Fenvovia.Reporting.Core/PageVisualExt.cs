@@ -55,14 +55,14 @@ namespace Fenvovia.Reporting
 
                 qrBarCodes.Add(new QRBarcodeElement(dc)
                 {
-                    Location = new BkPoint(padding.Left, 863),
+                    Location = new BkPoint(padding.Left, PageConstants.QrCodesTopBoundFirstPage),
                     BarCodeData = qrData[1],     // Второй QR код
                     QrCodeString = strings[1]
                 });
 
                 qrBarCodes.Add(new QRBarcodeElement(dc)
                 {
-                    Location = new BkPoint(padding.Left + 200, 863),
+                    Location = new BkPoint(padding.Left + 200, PageConstants.QrCodesTopBoundFirstPage),
                     BarCodeData = qrData[2],     // Третий QR код
                     QrCodeString = strings[2]
                 });
@@ -75,14 +75,14 @@ namespace Fenvovia.Reporting
 
                 qrBarCodes.Add(new QRBarcodeElement(dc)
                 {
-                    Location = new BkPoint(padding.Left, partNumber != 10 ? 745 : 803),
+                    Location = new BkPoint(padding.Left, partNumber != 10 ? PageConstants.QrCodesTopBoundOtherPages : PageConstants.QrCodesTopBoundLastSection),
                     BarCodeData = qrData[0],    // Первый QR код
                     QrCodeString = strings[0]
                 });
 
                 qrBarCodes.Add(new QRBarcodeElement(dc)
                 {
-                    Location = new BkPoint(padding.Left + 200, partNumber != 10 ? 745 : 803),
+                    Location = new BkPoint(padding.Left + 200, partNumber != 10 ? PageConstants.QrCodesTopBoundOtherPages : PageConstants.QrCodesTopBoundLastSection),
                     BarCodeData = qrData[1],    // Второй QR код
                     QrCodeString = strings[1]
                 });
