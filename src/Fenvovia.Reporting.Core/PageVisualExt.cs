@@ -141,7 +141,7 @@ namespace Fenvovia.Reporting
 
         static void RenderSign(this IPage pageVisual, IDrawingContext dc)
         {
-            bool isAdditional = pageVisual.IsLastPage;
+            bool isLastPage = pageVisual.IsLastPage;
             var BoxBrush = pageVisual.BoxBrush;
             var signRect = pageVisual.SignRect;
             var owner = pageVisual.Owner;
@@ -156,8 +156,8 @@ namespace Fenvovia.Reporting
             bool isFirstPage = pageVisual.PageNumber == 1;
             double maxFontSize = isFirstPage ? 8 : 6;
             double signCenterLeft = isFirstPage ? signRect.Left + signRect.Width / 2 : 610;
-            BkPen pen = new BkPen(isAdditional ? BkBrush.LightGray : BoxBrush, 1.0, true);
-            if (!isAdditional)
+            BkPen pen = new BkPen(isLastPage ? BkBrush.LightGray : BoxBrush, 1.0, true);
+            if (!isLastPage)
             {
                 dc.DrawRectangle(null, pen, signRect);
                 BkRect textRect = new BkRect(signRect.Left + 2, signRect.Top + 2, signRect.Width - 4,
@@ -190,11 +190,11 @@ namespace Fenvovia.Reporting
             var textElement = new TextElement(string.Empty, text, string.Empty, dc);
             textElement.Brush = NameBrush;
             textElement.FontSize = maxFontSize;
-            if (!isAdditional)
+            if (!isLastPage)
             {
                 textElement.TextAlignment = BkTextAlignment.Center;
             }
-            textElement.Location = !isAdditional
+            textElement.Location = !isLastPage
                 ? new BkPoint(signRect.Left + signRect.Width / 2, signRect.Top + 5)
                 : new BkPoint(signRect.Right - textElement.TextWidth - 10, signRect.Top + 5);
             textElement.Draw();
@@ -205,10 +205,10 @@ namespace Fenvovia.Reporting
             nameElement.Brush = NameBrush;
             nameElement.FontSize = maxFontSize;
             double nameY = isFirstPage ? signRect.Top + 30 : (signRect.Bottom - nameElement.Height) - 4;
-            nameElement.Location = !isAdditional
+            nameElement.Location = !isLastPage
                 ? new BkPoint(signRect.Left + signRect.Width / 2 - nameElement.TextWidth / 2, nameY)
                 : new BkPoint(signRect.Right - nameElement.TextWidth - 10, signRect.Bottom - nameElement.Height - 4);
-            if (nameElement.TextWidth > signRect.Width && !isAdditional)
+            if (nameElement.TextWidth > signRect.Width && !isLastPage)
             {
                 var owner_name = owner.Declaration.Talker.Name;
                 if (!owner_name.PatronymicIsEmpty)
@@ -245,7 +245,7 @@ namespace Fenvovia.Reporting
                 signElement.Location = new BkPoint(signRect.Left + signRect.Width / 2, signRect.Top + signRect.Height / 2 - 4);
                 signElement.TextAlignment = BkTextAlignment.Center;
                 signElement.FontWeight = BkFontWeight.Normal;
-                signElement.Brush = isAdditional ? BkBrush.Gray : SignBrush;
+                signElement.Brush = isLastPage ? BkBrush.Gray : SignBrush;
                 signElement.FormattedTextSettings = new[]
                 {
                     new FormattedTextSettings(0, text.Length, fontWeight: BkFontWeight.Normal, 8)
@@ -259,7 +259,7 @@ namespace Fenvovia.Reporting
                     string.Empty, dc);
 
                 verElement.Location = new BkPoint(signCenterLeft,
-                    !isAdditional ? isFirstPage ? signRect.Top + 80 : 1046 : 1036);
+                    !isLastPage ? isFirstPage ? signRect.Top + 80 : 1046 : 1036);
                 if (!isFirstPage)
                 {
                     verElement.Width = 160;
@@ -273,7 +273,7 @@ namespace Fenvovia.Reporting
 
                 TextElement? appendixElement = null;
 
-                if (isAdditional)
+                if (isLastPage)
                 {
                     if (owner.Declaration.SheetOfAppendixCount != null)
                     {
@@ -309,7 +309,7 @@ namespace Fenvovia.Reporting
                     var elementLeft = isFirstPage
                         ? signRect.Left + 42 + 90 * row
                         : verElement.Location.X + 22 + 70 * row;
-                    var elementTop = isAdditional && (!isAdditional || appendixElement != null)
+                    var elementTop = isLastPage && appendixElement != null
                         ? appendixElement.Location.Y + appendixElement.Height
                         : verElement.Location.Y + verElement.Height;
 
