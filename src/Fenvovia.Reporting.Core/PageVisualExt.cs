@@ -210,15 +210,15 @@ namespace Fenvovia.Reporting
                 : new BkPoint(signRect.Right - nameElement.TextWidth - 10, signRect.Bottom - nameElement.Height - 4);
             if (nameElement.TextWidth > signRect.Width && !isLastPage)
             {
-                var owner_name = owner.Declaration.Talker.Name;
-                if (!owner_name.PatronymicIsEmpty)
+                var talkerName = owner.Declaration.Talker.Name;
+                if (!talkerName.PatronymicIsEmpty)
                 {
                     nameElement.Text =
-                        $"{owner_name.LastName} {owner_name.FirstName[0]}.{owner_name.Patronymic[0]}.";
+                        $"{talkerName.LastName} {talkerName.FirstName[0]}.{talkerName.Patronymic[0]}.";
                 }
                 else
                 {
-                    nameElement.Text = $"{owner_name.LastName} {owner_name.FirstName[0]}.";
+                    nameElement.Text = $"{talkerName.LastName} {talkerName.FirstName[0]}.";
                 }
 
                 nameElement.Location = new BkPoint(signRect.Left + signRect.Width / 2 - nameElement.TextWidth / 2,
@@ -297,31 +297,31 @@ namespace Fenvovia.Reporting
                     }
                 }
                                 
-                var same = 0;
-                var row = 0;
+                var index = 0;
+                var column = 0;
 
                 foreach (var item in EAN13BarCodes)
                 {
-                    var element = new TextElement(string.Empty, EAN13BarCodes[same].Digits, string.Empty, dc);
+                    var element = new TextElement(string.Empty, EAN13BarCodes[index].Digits, string.Empty, dc);
 
                     element.Brush = EAN13DigitsBrush;
                     element.FontSize = maxFontSize - 1;
                     var elementLeft = isFirstPage
-                        ? signRect.Left + 42 + 90 * row
-                        : verElement.Location.X + 22 + 70 * row;
+                        ? signRect.Left + 42 + 90 * column
+                        : verElement.Location.X + 22 + 70 * column;
                     var elementTop = isLastPage && appendixElement != null
                         ? appendixElement.Location.Y + appendixElement.Height
                         : verElement.Location.Y + verElement.Height;
 
-                    var low = new BkPoint(elementLeft,
-                        elementTop + (same > 1 ? element.Height + 7 : 5));
-                    element.Location = low;
+                    var location = new BkPoint(elementLeft,
+                        elementTop + (index > 1 ? element.Height + 7 : 5));
+                    element.Location = location;
                     element.Draw();
-                    same++;
-                    row++;
-                    if (row > 1)
+                    index++;
+                    column++;
+                    if (column > 1)
                     {
-                        row = 0;
+                        column = 0;
                     }
 
                 }
@@ -371,13 +371,13 @@ namespace Fenvovia.Reporting
 
         private static void RenderPageNumber(this IPage pageVisual, IDrawingContext dc)
         {
-            var number_n = pageVisual.PageNumber;
+            var pageNumber = pageVisual.PageNumber;
             var pageSize = pageVisual.PageSize;
-            var logo = new TextElement(string.Empty, number_n.ToString(), string.Empty, dc);
-            logo.Location = new BkPoint(pageSize.Width / 2, pageSize.Height - 35);
-            logo.FontWeight = BkFontWeight.Normal;
-            logo.Brush = pageVisual.PageNumberBrush;
-            logo.Draw();
+            var pageNumberElement = new TextElement(string.Empty, pageNumber.ToString(), string.Empty, dc);
+            pageNumberElement.Location = new BkPoint(pageSize.Width / 2, pageSize.Height - 35);
+            pageNumberElement.FontWeight = BkFontWeight.Normal;
+            pageNumberElement.Brush = pageVisual.PageNumberBrush;
+            pageNumberElement.Draw();
         }
     }
 }
