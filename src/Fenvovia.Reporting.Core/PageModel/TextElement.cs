@@ -31,9 +31,9 @@ namespace Fenvovia.Reporting.PageModel
             get
             {
                 BkSize bkSize = MeasureText(Prefix, FontSize, BkFontWeight.Normal, 0.0);
-                int num = ((bkSize.Width > 0.0) ? 10 : 0);
-                double num2 = Width - bkSize.Width - (double)num;
-                return MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, num2).Width;
+                int prefixGap = ((bkSize.Width > 0.0) ? 10 : 0);
+                double textMaxWidth = Width - bkSize.Width - prefixGap;
+                return MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, textMaxWidth).Width;
             }
         }
 
@@ -42,9 +42,9 @@ namespace Fenvovia.Reporting.PageModel
             get
             {
                 BkSize bkSize = MeasureText(Prefix, FontSize, FontWeight, 0.0);
-                int num = ((bkSize.Width > 0.0) ? 10 : 0);
-                double num2 = Width - bkSize.Width - (double)num;
-                return MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, num2).Height;
+                int prefixGap = ((bkSize.Width > 0.0) ? 10 : 0);
+                double textMaxWidth = Width - bkSize.Width - prefixGap;
+                return MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, textMaxWidth).Height;
             }
         }
 
@@ -95,8 +95,7 @@ namespace Fenvovia.Reporting.PageModel
                 bkFormattedText.SetFontWeight(fontWeight);
                 bkFormattedText.Trimming = BkTextTrimming.None;
                 bkFormattedText.TextAlignment = alignment;
-                FormattedTextSettings[] array = settings;
-                foreach (FormattedTextSettings formattedTextSettings in array)
+                foreach (FormattedTextSettings formattedTextSettings in settings)
                 {
                     bkFormattedText.SetFontSize(formattedTextSettings.FontSize * 96.0 / 72.0, formattedTextSettings.StartIndex, formattedTextSettings.Count);
                     bkFormattedText.SetFontWeight(formattedTextSettings.FontWeight, formattedTextSettings.StartIndex, formattedTextSettings.Count);
@@ -122,11 +121,11 @@ namespace Fenvovia.Reporting.PageModel
             try
             {
                 BkSize bkSize = MeasureText(Prefix, FontSize, FontWeight, 0.0);
-                int num = ((bkSize.Width > 0.0) ? 10 : 0);
-                double num2 = Width - bkSize.Width - (double)num;
-                BkSize bkSize2 = MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, num2);
-                BkSize bkSize3 = MeasureText(string.IsNullOrEmpty(UnderlineText) ? "Рр" : UnderlineText, 6.0, BkFontWeight.Normal, Width);
-                return bkSize2.Height + (NeedSeparator ? (bkSize3.Height + 2.0) : 0.0);
+                int prefixGap = ((bkSize.Width > 0.0) ? 10 : 0);
+                double textMaxWidth = Width - bkSize.Width - prefixGap;
+                BkSize textSize = MeasureText(string.IsNullOrEmpty(Text) ? "Рр" : Text, FontSize, FontWeight, textMaxWidth);
+                BkSize underlineTextSize = MeasureText(string.IsNullOrEmpty(UnderlineText) ? "Рр" : UnderlineText, 6.0, BkFontWeight.Normal, Width);
+                return textSize.Height + (NeedSeparator ? (underlineTextSize.Height + 2.0) : 0.0);
             }
             catch (Exception inner)
             {
@@ -146,16 +145,15 @@ namespace Fenvovia.Reporting.PageModel
 
         private void DrawText(FormattedTextSettings[] settings, string text, double fontSize, BkFontWeight fontWeight, BkTextAlignment alignment, BkBrush brush, BkPoint point, double maxTextWidth)
         {
-            BkFormattedText text2 = GetFormattedText(text, fontSize, fontWeight, maxTextWidth, brush, alignment, settings);
-            _drawingContext.DrawText(text2, point, RotationDegrees);
+            BkFormattedText formattedText = GetFormattedText(text, fontSize, fontWeight, maxTextWidth, brush, alignment, settings);
+            _drawingContext.DrawText(formattedText, point, RotationDegrees);
         }
 
         public double[] GetLinesWidths()
         {
-            string[] array = _text.Split('\n');
+            string[] lines = _text.Split('\n');
             List<double> list = new List<double>();
-            string[] array2 = array;
-            foreach (string text in array2)
+            foreach (string text in lines)
             {
                 BkFormattedText formattedText = GetFormattedText(text, FontSize, FontWeight, TextWidth, Brush, BkTextAlignment.Left, FormattedTextSettings);
                 list.Add(formattedText.Width(_drawingContext));
@@ -166,25 +164,25 @@ namespace Fenvovia.Reporting.PageModel
         public override void Draw()
         {
             BkSize bkSize = MeasureText(Prefix, FontSize, BkFontWeight.Normal, 0.0);
-            int num = ((bkSize.Width > 0.0) ? 10 : 0);
+            int prefixGap = ((bkSize.Width > 0.0) ? 10 : 0);
             if (!string.IsNullOrEmpty(Prefix))
             {
-                int num2 = (int)(TextHeight / bkSize.Height);
-                BkPoint point = new BkPoint(Location.X, Location.Y + ((TextHeight - (TextHeight / (double)num2 - bkSize.Height)) / (double)num2 - bkSize.Height + TextHeight / (double)num2 - bkSize.Height));
+                int lineCount = (int)(TextHeight / bkSize.Height);
+                BkPoint point = new BkPoint(Location.X, Location.Y + ((TextHeight - (TextHeight / lineCount - bkSize.Height)) / lineCount - bkSize.Height + TextHeight / lineCount - bkSize.Height));
                 DrawText(Prefix, FontSize, BkFontWeight.Normal, TextAlignment, point);
             }
             if (FormattedTextSettings == null)
             {
-                DrawText(Text, FontSize, FontWeight, TextAlignment, new BkPoint(Location.X + bkSize.Width + (double)num, Location.Y), Width - (double)num - bkSize.Width);
+                DrawText(Text, FontSize, FontWeight, TextAlignment, new BkPoint(Location.X + bkSize.Width + prefixGap, Location.Y), Width - prefixGap - bkSize.Width);
             }
             else
             {
-                DrawText(FormattedTextSettings, Text, FontSize, FontWeight, TextAlignment, Brush, new BkPoint(Location.X + bkSize.Width + (double)num, Location.Y), Width - (double)num - bkSize.Width);
+                DrawText(FormattedTextSettings, Text, FontSize, FontWeight, TextAlignment, Brush, new BkPoint(Location.X + bkSize.Width + prefixGap, Location.Y), Width - prefixGap - bkSize.Width);
             }
             if (NeedSeparator)
             {
                 _drawingContext.DrawLine(new BkPen(BkBrush.Black, 0.5, false), new BkPoint(Location.X + (UnderlinePrefix ? 0.0 : (bkSize.Width + 10.0)), Location.Y + TextHeight + 2.0), new BkPoint(Location.X + Width, Location.Y + TextHeight + 2.0));
-                DrawText(UnderlineText, 6.0, BkFontWeight.Normal, BkTextAlignment.Center, new BkPoint(Location.X + (UnderlinePrefix ? 0.0 : (bkSize.Width + 10.0)), Location.Y + TextHeight + 4.0), Width - (double)num - (UnderlinePrefix ? 0.0 : (bkSize.Width - 10.0)));
+                DrawText(UnderlineText, 6.0, BkFontWeight.Normal, BkTextAlignment.Center, new BkPoint(Location.X + (UnderlinePrefix ? 0.0 : (bkSize.Width + 10.0)), Location.Y + TextHeight + 4.0), Width - prefixGap - (UnderlinePrefix ? 0.0 : (bkSize.Width - 10.0)));
             }
         }
 
@@ -195,8 +193,7 @@ namespace Fenvovia.Reporting.PageModel
 
         public new object Clone()
         {
-            TextElement textElement = (TextElement)base.Clone();
-            return (TextElement)MemberwiseClone();
+            return MemberwiseClone();
         }
     }
 }
