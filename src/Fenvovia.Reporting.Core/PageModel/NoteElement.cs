@@ -25,15 +25,15 @@ namespace Fenvovia.Reporting.PageModel
             {
                 var indexText = new TextElement(string.Empty, Index.ToString(), string.Empty, _drawingContext)
                 { FontWeight = Text.FontWeight, FontSize = Text.FontSize - 4 };
-                var sn = Text.getLineHeight();
-                var ln = (int)(Text.Height / sn);
-                var lw = Text.TextWidth;
-                if (ln > 1)
+                var lineHeight = Text.getLineHeight();
+                var lineCount = (int)(Text.Height / lineHeight);
+                var lastLineWidth = Text.TextWidth;
+                if (lineCount > 1)
                 {
-                    var lns = Text.GetLinesWidths();
-                    lw = (Text.TextAlignment == BkTextAlignment.Center ? ((Text.TextWidth / 2) - (lns[lns.Length - 1] / 2)) + lns[lns.Length - 1] : lns[lns.Length - 1]);
+                    var lineWidths = Text.GetLinesWidths();
+                    lastLineWidth = (Text.TextAlignment == BkTextAlignment.Center ? ((Text.TextWidth / 2) - (lineWidths[lineWidths.Length - 1] / 2)) + lineWidths[lineWidths.Length - 1] : lineWidths[lineWidths.Length - 1]);
                 }
-                indexText.Location = new BkPoint(Text.Location.X + lw + 2, Text.Location.Y + (Text.Height - sn) * (ln == 1 ? 0 : 1));
+                indexText.Location = new BkPoint(Text.Location.X + lastLineWidth + 2, Text.Location.Y + (Text.Height - lineHeight) * (lineCount == 1 ? 0 : 1));
                 indexText.Draw();
             }
             if (Note != null)
@@ -43,9 +43,9 @@ namespace Fenvovia.Reporting.PageModel
                 noteText.FontSize = 7;
                 noteText.Width = 535;
                 NoteHeight = noteText.Height;
-                var noteHeight = Page.Notes.Where(x => x.Index > Index).Sum(x => x.NoteHeight);
-                noteText.Location = new BkPoint(Page.Padding.Left + 5 - 20, Page.PageSize.Height - 38 - noteHeight - noteText.Height);
-                noteRow.Location = new BkPoint(Page.Padding.Left - 20, Page.PageSize.Height - 38 - noteHeight - noteText.Height);
+                var notesBelowHeight = Page.Notes.Where(x => x.Index > Index).Sum(x => x.NoteHeight);
+                noteText.Location = new BkPoint(Page.Padding.Left + 5 - 20, Page.PageSize.Height - 38 - notesBelowHeight - noteText.Height);
+                noteRow.Location = new BkPoint(Page.Padding.Left - 20, Page.PageSize.Height - 38 - notesBelowHeight - noteText.Height);
                 noteRow.Draw();
                 noteText.Draw();
             }
