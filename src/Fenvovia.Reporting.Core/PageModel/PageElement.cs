@@ -15,7 +15,7 @@ namespace Fenvovia.Reporting.PageModel
 
         public virtual object Clone()
         {
-            return (PageElement)MemberwiseClone();
+            return MemberwiseClone();
         }
     }
 }
