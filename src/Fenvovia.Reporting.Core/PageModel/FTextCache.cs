@@ -11,15 +11,15 @@ namespace Fenvovia.Reporting.PageModel
 
         public BkFormattedText GetFormattedText(string text, double fontSize, BkFontWeight fontWeight, double maxTextWidth, BkBrush brush, BkTextAlignment alignment)
         {
-            IDictionary<string, CacheItem> value;
-            if (!_cache.TryGetValue(text, out value))
+            IDictionary<string, CacheItem> itemsByKey;
+            if (!_cache.TryGetValue(text, out itemsByKey))
             {
-                value = new Dictionary<string, CacheItem>();
-                _cache.Add(text, value);
+                itemsByKey = new Dictionary<string, CacheItem>();
+                _cache.Add(text, itemsByKey);
             }
             string key = $"{brush}|{alignment}|{fontWeight}|{fontSize:F2}|{maxTextWidth:F2}";
-            CacheItem value2;
-            if (!value.TryGetValue(key, out value2))
+            CacheItem item;
+            if (!itemsByKey.TryGetValue(key, out item))
             {
                 BkFormattedText bkFormattedText = new BkFormattedText(text, fontSize * 96.0 / 72.0, brush);
                 if (maxTextWidth > 0.0)
@@ -29,11 +29,11 @@ namespace Fenvovia.Reporting.PageModel
                 bkFormattedText.SetFontWeight(fontWeight);
                 bkFormattedText.Trimming = BkTextTrimming.None;
                 bkFormattedText.TextAlignment = alignment;
-                value2 = new CacheItem(bkFormattedText);
-                value.Add(key, value2);
+                item = new CacheItem(bkFormattedText);
+                itemsByKey.Add(key, item);
             }
-            value2.Increment();
-            return value2.FormattedText;
+            item.Increment();
+            return item.FormattedText;
         }
 
         private class CacheItem
