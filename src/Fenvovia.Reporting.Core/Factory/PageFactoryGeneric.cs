@@ -104,7 +104,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
             PageNumber = pageNumber,
             PartNumber = PartNumber
         };
-        page.BottomBoundOfData = (pageNumber == 1) ? 863 : (PartNumber == 10) ? 803 : 745;
+        page.BottomBoundOfData = (pageNumber == 1) ? PageConstants.QrCodesTopBoundFirstPage : (PartNumber == 10) ? PageConstants.QrCodesTopBoundLastSection : PageConstants.QrCodesTopBoundOtherPages;
         page.BottomBoundOfData -= 25;
 
         if (pageNumber != 1)
