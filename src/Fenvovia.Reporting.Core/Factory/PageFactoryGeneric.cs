@@ -121,7 +121,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
 
     protected virtual void PreparePageData()
     {
-        _xml = _xml += string.Format("</{0}>", Description);
+        _xml += string.Format("</{0}>", Description);
         XmlDocument doc = new XmlDocument();
         doc.LoadXml(_xml);
         var nodes = doc.CreateNavigator().Select(string.Format("{0}/*[last()]", Description));
@@ -161,7 +161,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
                 }
 
                 table.Cells.RemoveAll(x => x.Row == table.Cells.Max(u => u.Row));
-                _xml = _xml += string.Format("</{0}>", Description);
+                _xml += string.Format("</{0}>", Description);
                 _pageBreak = true;
             }
             else if (content.Count == 0)

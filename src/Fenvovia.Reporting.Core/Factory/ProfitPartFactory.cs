@@ -32,9 +32,9 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
         if (pageNumber == 2)
         {
             _xml = "<Страница>";
-            _xml = _xml += "<СлужебнаяИнформация>";
-            _xml = _xml += string.Format("<НазваниеПринтера>{0}</НазваниеПринтера>", PageData.PrinterName);
-            _xml = _xml += "</СлужебнаяИнформация>" + "<";
+            _xml += "<СлужебнаяИнформация>";
+            _xml += string.Format("<НазваниеПринтера>{0}</НазваниеПринтера>", PageData.PrinterName);
+            _xml += "</СлужебнаяИнформация>" + "<";
         }
         else
         {
