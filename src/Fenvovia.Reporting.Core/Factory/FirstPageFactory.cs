@@ -588,7 +588,7 @@ namespace Fenvovia.Reporting.Factory
                 XPathNavigator navigator = doc.CreateNavigator();
                 foreach (string atribute in atributes)
                 {
-                    string str1 = String.Format("Справка/Атрибут[@Имя=\"{0}\"]", (object)atribute);
+                    string str1 = String.Format("Справка/Атрибут[@Имя=\"{0}\"]", atribute);
                     foreach (object item in navigator.Select(str1))
                         ((XPathNavigator)item).DeleteSelf();
                 }

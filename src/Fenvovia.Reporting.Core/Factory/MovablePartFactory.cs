@@ -137,7 +137,7 @@ namespace Fenvovia.Reporting.Factory
         {
             base.GetPrintableDescription(value);
 
-            int val = ((IConvertible)value).ToInt32(CultureInfo.CurrentCulture.NumberFormat);
+            int val = value.ToInt32(CultureInfo.CurrentCulture.NumberFormat);
 
             switch (val)
             {

@@ -181,7 +181,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
 
                     CreateDataRow(content[i], table.Cells.Max(x => x.Row) + 1, i + (1 + indexOffset), table);
 
-                    if (!Barcode.IsInSizeBottomQRCodes(string.Format("{0}</{1}>", _xml, Description), (byte)page.PartNumber, PageData.PrintingTime))
+                    if (!Barcode.IsInSizeBottomQRCodes(string.Format("{0}</{1}>", _xml, Description), page.PartNumber, PageData.PrintingTime))
                     {
                         if (table.GetRowHeight(table.RowCount) > table.MaxRowHeigth || (i == start && table.RowCount <= table.FirstDataRowNumber))
                         {

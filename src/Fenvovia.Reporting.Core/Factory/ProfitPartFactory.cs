@@ -133,7 +133,7 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
                 _total += 1;
             }
 
-            if (!Barcode.IsInSizeBottomQRCodes(_xml + "</Доходы>" + ((_currentPageNumber == 2) ? "</Страница>" : string.Empty), (byte)page.PartNumber, PageData.PrintingTime) || (table.Location.Y + table.Height) >= page.BottomBoundOfData)
+            if (!Barcode.IsInSizeBottomQRCodes(_xml + "</Доходы>" + ((_currentPageNumber == 2) ? "</Страница>" : string.Empty), page.PartNumber, PageData.PrintingTime) || (table.Location.Y + table.Height) >= page.BottomBoundOfData)
             {
                 if (i == _row)
                 {

@@ -213,7 +213,7 @@ namespace Fenvovia.Reporting.Factory
         protected override string GetPrintableDescription<U>(U value)
         {
             base.GetPrintableDescription(value);
-            int type = ((IConvertible)value).ToInt32(CultureInfo.CurrentCulture.NumberFormat);
+            int type = value.ToInt32(CultureInfo.CurrentCulture.NumberFormat);
             if (type == 0)
                 return "Земельные\nучастки";
             if (type == 1)
