@@ -40,8 +40,7 @@ namespace Fenvovia.Reporting.Factory
         {
             BkPoint _loc;
 
-            var point = Padding;
-            _loc = new BkPoint(point.Left, header.Location.Y + header.Height + 14);
+            _loc = new BkPoint(Padding.Left, header.Location.Y + header.Height + 14);
 
             var textBlock = PageData.Talker.Name.FullName;
             textBlock += ", " + PageData.Talker.BirthDay.ToString("dd.MM.yyyy г.р.");
@@ -404,10 +403,8 @@ namespace Fenvovia.Reporting.Factory
 
             _loc.Offset(el.TextWidth + 10, 0);
 
-            string textBlock2 = string.Empty;
-            
             el = new TextElement(
-                textBlock2,
+                string.Empty,
                 $"{(PageData.Ownership != Ownership.Declarant ? PageData.Relation.Name.FullName : PageData.Talker.Name.FullName)}",
                 "(фамилия, имя, отчество)",
                 _drawingContext)
@@ -441,8 +438,7 @@ namespace Fenvovia.Reporting.Factory
             el.Width = PageSize.Width - (Padding.Left) - (Padding.Right * 2);
             el.FontSize = fontSize + 2;
             el.FontWeight = BkFontWeight.Bold;
-            TextElement txt2 = el;
-            elements.Add(txt2);
+            elements.Add(el);
 
         }
 
@@ -539,8 +535,6 @@ namespace Fenvovia.Reporting.Factory
             preambleEdition.Location = new BkPoint(482, preamble.Location.Y + preamble.TextHeight + 2);
             preambleEdition.TextAlignment = BkTextAlignment.Center;
             preambleEdition.FontSize = 8;
-
-            var _sum = elements.Sum(x => x is BarcodeElement ? 0 : x.Height);
 
             if (elements[elements.Count - 1].Location.Y + elements[elements.Count - 1].Height > pg.BottomBoundOfData)
             {
