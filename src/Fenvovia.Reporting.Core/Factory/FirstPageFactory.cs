@@ -452,7 +452,7 @@ namespace Fenvovia.Reporting.Factory
             var ut = PageData.Reason == SubmitDeclarationReasons.Other ? "Уточняющая" : "\n(уточняющая)";
 
             if (PageData.Reason != SubmitDeclarationReasons.Other)
-                res = PageData.Reason == default(SubmitDeclarationReasons) ? "В рамках декларационной кампании" : "В рамках рассмотрения кандидата на должность";
+                res = PageData.Reason == SubmitDeclarationReasons.DeclarationCampaign ? "В рамках декларационной кампании" : "В рамках рассмотрения кандидата на должность";
 
             _updating = new TextElement(
                 $"", $"{res}{(PageData.IsUpdating ? ut : "")}", "",
