@@ -173,11 +173,11 @@ namespace Fenvovia.Reporting.Factory
             el.FontWeight = BkFontWeight.Bold;
             el.Location = _loc;
             
-            FormattedTextSettings _txtSt = default(FormattedTextSettings);
+            FormattedTextSettings ownershipUnderline = default(FormattedTextSettings);
 
             if (PageData.Ownership == Ownership.Declarant)
             {
-                _txtSt = new FormattedTextSettings(
+                ownershipUnderline = new FormattedTextSettings(
                         37,
                         5,
                         BkFontWeight.Bold,
@@ -189,7 +189,7 @@ namespace Fenvovia.Reporting.Factory
 
             if (PageData.Ownership == Ownership.Wife)
             {
-                _txtSt = new FormattedTextSettings(
+                ownershipUnderline = new FormattedTextSettings(
                         44,
                         7,
                         BkFontWeight.Bold,
@@ -201,7 +201,7 @@ namespace Fenvovia.Reporting.Factory
 
             if (PageData.Ownership == Ownership.Husband)
             {
-                _txtSt = new FormattedTextSettings(
+                ownershipUnderline = new FormattedTextSettings(
                         53,
                         7,
                         BkFontWeight.Bold,
@@ -213,7 +213,7 @@ namespace Fenvovia.Reporting.Factory
 
             if (PageData.Ownership == Ownership.Child)
             {
-                _txtSt = new FormattedTextSettings(
+                ownershipUnderline = new FormattedTextSettings(
                    63,
                    27,
                    BkFontWeight.Bold,
@@ -230,7 +230,7 @@ namespace Fenvovia.Reporting.Factory
                     111,
                     BkFontWeight.Normal,
                     fontSize),
-                _txtSt
+                ownershipUnderline
             };
 
             elements.Add(el);
@@ -332,8 +332,8 @@ namespace Fenvovia.Reporting.Factory
             el.Location = _loc;
 
             elements.Add(el);
-            int _off1 = -3;
-            _loc.Offset(el.TextWidth + 10, _off1);
+            int dateOffsetY = -3;
+            _loc.Offset(el.TextWidth + 10, dateOffsetY);
 
             el = new TextElement(
                string.Empty,
@@ -348,7 +348,7 @@ namespace Fenvovia.Reporting.Factory
             };
 
             elements.Add(el);
-            _loc.Offset(el.TextWidth + 10, -_off1);
+            _loc.Offset(el.TextWidth + 10, -dateOffsetY);
             
             el = new TextElement(
                 string.Empty,
@@ -360,7 +360,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(el.TextWidth + 10, _off1);
+            _loc.Offset(el.TextWidth + 10, dateOffsetY);
 
             el = new TextElement(
                 string.Empty,
@@ -377,7 +377,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(el.TextWidth + 5, -_off1);
+            _loc.Offset(el.TextWidth + 5, -dateOffsetY);
 
             el = new TextElement(
                 string.Empty,
@@ -448,14 +448,14 @@ namespace Fenvovia.Reporting.Factory
 
             elements = new List<PageElement>();
 
-            var res = string.Empty;
-            var ut = PageData.Reason == SubmitDeclarationReasons.Other ? "Уточняющая" : "\n(уточняющая)";
+            var reasonText = string.Empty;
+            var updatingText = PageData.Reason == SubmitDeclarationReasons.Other ? "Уточняющая" : "\n(уточняющая)";
 
             if (PageData.Reason != SubmitDeclarationReasons.Other)
-                res = PageData.Reason == SubmitDeclarationReasons.DeclarationCampaign ? "В рамках декларационной кампании" : "В рамках рассмотрения кандидата на должность";
+                reasonText = PageData.Reason == SubmitDeclarationReasons.DeclarationCampaign ? "В рамках декларационной кампании" : "В рамках рассмотрения кандидата на должность";
 
             _updating = new TextElement(
-                $"", $"{res}{(PageData.IsUpdating ? ut : "")}", "",
+                $"", $"{reasonText}{(PageData.IsUpdating ? updatingText : "")}", "",
                 _drawingContext);
 
             _updating.Location = new BkPoint(Padding.Left, 38);
@@ -466,12 +466,12 @@ namespace Fenvovia.Reporting.Factory
                 {
                     new FormattedTextSettings(
                     0,
-                    res.Length,
+                    reasonText.Length,
                     BkFontWeight.Bold,
                     10),
                     new FormattedTextSettings(
-                    res.Length,
-                    ut.Length,
+                    reasonText.Length,
+                    updatingText.Length,
                     BkFontWeight.Normal,
                     10)
                 };
@@ -572,7 +572,7 @@ namespace Fenvovia.Reporting.Factory
 
             doc.LoadXml(node.OuterXml);
 
-            var atributes = new string[] { "Расходы", "Доходы",  "НедвижимоеИмущество", 
+            var attributes = new string[] { "Расходы", "Доходы",  "НедвижимоеИмущество", 
                 "НедвижимоеИмуществоВПользовании", "ТранспортныеСредства", "Счета", "ЦенныеБумаги", "ИныеЦенныеБумаги", "СрочныеОбязательства", 
                 "НазваниеПринтера", "Подарки",
                 "Цифровые_финансовые_активы_цифровые_права", "Утилитарные_цифровые_права", "Цифровая_валюта" };
@@ -580,10 +580,10 @@ namespace Fenvovia.Reporting.Factory
             if (node != null)
             {
                 XPathNavigator navigator = doc.CreateNavigator();
-                foreach (string atribute in atributes)
+                foreach (string attribute in attributes)
                 {
-                    string str1 = String.Format("Справка/Атрибут[@Имя=\"{0}\"]", atribute);
-                    foreach (object item in navigator.Select(str1))
+                    string xpath = String.Format("Справка/Атрибут[@Имя=\"{0}\"]", attribute);
+                    foreach (object item in navigator.Select(xpath))
                         ((XPathNavigator)item).DeleteSelf();
                 }
 
