@@ -13,7 +13,7 @@ namespace Fenvovia.Reporting.Factory;
 [Serializable]
 public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
 {
-    int _row, _total, _count;
+    int _row, _otherSourceIndex, _otherIncomesNumber;
     private IPage _page;
     public override int PartNumber => 1;
 
@@ -78,9 +78,9 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
 
     protected override string GetXmlNode(object value)
     {
-        var d = (ProfitSource)value;
-        var j = PageData.Profit.Source.IndexOf(d);
-        return Xml.SelectSingleNode(string.Format("//Доход[position()={0}]", j + 1)).OuterXml;
+        var source = (ProfitSource)value;
+        var index = PageData.Profit.Source.IndexOf(source);
+        return Xml.SelectSingleNode(string.Format("//Доход[position()={0}]", index + 1)).OuterXml;
     }
 
     protected override void CreateDataRow(object asset, int row, int index, TableElement table)
@@ -89,14 +89,14 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
         var fontWeight = data.Value > 0 ? BkFontWeight.Bold : BkFontWeight.Normal;
 
         table.AddCell(row, 0, data.IsPrincipalSource ? (index + 1).ToString() : string.Empty, BkTextAlignment.Center, fontWeight, !data.IsPrincipalSource, false);
-        table.AddCell(row, 1, string.Format("{0}{1}", !data.IsPrincipalSource ? _total + ") " : string.Empty, (!PageData.PrintAddress && !data.IsPrincipalSource && data.ShortName != string.Empty) ? data.ShortName : data.Name), BkTextAlignment.Left, fontWeight, false, false);
+        table.AddCell(row, 1, string.Format("{0}{1}", !data.IsPrincipalSource ? _otherSourceIndex + ") " : string.Empty, (!PageData.PrintAddress && !data.IsPrincipalSource && data.ShortName != string.Empty) ? data.ShortName : data.Name), BkTextAlignment.Left, fontWeight, false, false);
         table.AddCell(row, 2, data.Value.ToString("### ### ### ##0.00"), BkTextAlignment.Right, fontWeight);
     }
 
     protected override void CreateSubHeaderRow(object type, TableElement table)
     {
         int row = table.RowCount + 1;
-        table.AddCell(row, 0, _count.ToString(), BkTextAlignment.Center, PageData.Profit.IsOtherSources ? BkFontWeight.Bold : BkFontWeight.Normal);
+        table.AddCell(row, 0, _otherIncomesNumber.ToString(), BkTextAlignment.Center, PageData.Profit.IsOtherSources ? BkFontWeight.Bold : BkFontWeight.Normal);
         table.AddCell(row, 1, "Иные доходы (указать вид дохода):", BkTextAlignment.Left);
         table.AddCell(row, 2, (PageData.Profit.IsOtherSources) ? string.Empty : "0,00", BkTextAlignment.Right);
     }
@@ -111,8 +111,8 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
 
         for (int i = _row; i < PageData.Profit.Source.Count; i++)
         {
-            var d = PageData.Profit.Source[i];
-            if (!d.IsPrincipalSource & sourceCreated)
+            var source = PageData.Profit.Source[i];
+            if (!source.IsPrincipalSource & sourceCreated)
             {
                 sourceCreated = false;
                 CreateSubHeaderRow(null, table);
@@ -121,29 +121,29 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
                 continue;
             }
 
-            var result = GetXmlNode(d);
+            var result = GetXmlNode(source);
             if (result != null)
             {
                 _xml += result;
             }
 
-            CreateDataRow(d, i - _row + increase, i, table);
-            if (!d.IsPrincipalSource)
+            CreateDataRow(source, i - _row + increase, i, table);
+            if (!source.IsPrincipalSource)
             {
-                _total += 1;
+                _otherSourceIndex += 1;
             }
 
             if (!Barcode.IsInSizeBottomQRCodes(_xml + "</Доходы>" + ((_currentPageNumber == 2) ? "</Страница>" : string.Empty), page.PartNumber, PageData.PrintingTime) || (table.Location.Y + table.Height) >= page.BottomBoundOfData)
             {
                 if (i == _row)
                 {
-                    throw new DeclarationPrintingException(string.Format("Длина нижеуказанной строки выходит за пределы допустимого диапазона. Рекомендуем использовать общепринятые сокращения, чтобы сократить длину строки. <br />\nРаздел 1 (\"Доходы\"), источник дохода: <br />\n{0}", d.Name), null, null);
+                    throw new DeclarationPrintingException(string.Format("Длина нижеуказанной строки выходит за пределы допустимого диапазона. Рекомендуем использовать общепринятые сокращения, чтобы сократить длину строки. <br />\nРаздел 1 (\"Доходы\"), источник дохода: <br />\n{0}", source.Name), null, null);
                 }
 
                 table.RemoveRow(table.RowCount);
                 PreparePageData();
                 _row = i;
-                _total -= 1;
+                _otherSourceIndex -= 1;
                 _pageBreak = true;
                 break;
             }
@@ -171,7 +171,7 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
                 table.RemoveRow(table.RowCount);
                 table.RemoveRow(table.RowCount);
                 _row = PageData.Profit.Source.Count - 1;
-                _total -= 1;
+                _otherSourceIndex -= 1;
                 PreparePageData();
                 _pageBreak = true;
             }
@@ -183,27 +183,27 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
 
         page.Elements.Add(table);
 
-        var error = new NoteElement((TextElement)page.Elements[0], page, _drawingContext)
+        var noteElement = new NoteElement((TextElement)page.Elements[0], page, _drawingContext)
         {
             Index = 1,
             Note = "Указываются  доходы  (включая  пенсии,  пособия,  иные выплаты) за отчетный период"
         };
-        page.Notes.Add(error);
-        error = new NoteElement(table.Cells.FirstOrDefault(x => x.Row == 0 && x.Column == 2)?.Text, page, _drawingContext)
+        page.Notes.Add(noteElement);
+        noteElement = new NoteElement(table.Cells.FirstOrDefault(x => x.Row == 0 && x.Column == 2)?.Text, page, _drawingContext)
         {
             Index = 2,
             Note = "Доход,  полученный  в  иностранной валюте, указывается в рублях по\r\nкурсу Банка  России на дату получения дохода. Доход, полученный в цифровой\r\nвалюте, стоимость которой определяется в иностранной валюте, указывается в\r\nрублях путем  пересчета стоимости полученной цифровой валюты, выраженной в\r\nиностранной валюте, в рубли по курсу Банка России, установленному на дату\r\nполучения дохода"
         };
-        page.Notes.Add(error);
+        page.Notes.Add(noteElement);
         var note = table.Cells.FirstOrDefault(s => s.Text.Text == "6" && s.Column == 0);
         if (note != null)
         {
-            error = new NoteElement(table.Cells.FirstOrDefault(x => x.Row == note.Row && x.Column == 1)?.Text, page, _drawingContext)
+            noteElement = new NoteElement(table.Cells.FirstOrDefault(x => x.Row == note.Row && x.Column == 1)?.Text, page, _drawingContext)
             {
                 Index = 3,
                 Note = "В случае указания дохода от продажи цифрового финансового актива,\r\nцифровых  прав и цифровой валюты дополнительно указываются дата отчуждения,\r\nсведения об операторе информационной системы (инвестиционной платформы) и\r\nвид цифровой валюты"
             };
-            page.Notes.Add(error);
+            page.Notes.Add(noteElement);
         }
         page.Notes.Sort((NoteElement x, NoteElement y) => x.Index.CompareTo(y.Index));
         OnPageCreated(page, _xml);
@@ -214,8 +214,8 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
         if (PageData.Profit != null)
         {
             _row = 0;
-            _count = PageData.Profit.Source.Count - PageData.Profit.Source.Where(x => !x.IsPrincipalSource).Count() + 1;
-            _total = 1;
+            _otherIncomesNumber = PageData.Profit.Source.Count - PageData.Profit.Source.Where(x => !x.IsPrincipalSource).Count() + 1;
+            _otherSourceIndex = 1;
 
             while (_row < PageData.Profit.Source.Count)
             {
