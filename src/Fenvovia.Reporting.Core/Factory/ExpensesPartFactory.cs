@@ -64,13 +64,13 @@ namespace Fenvovia.Reporting.Factory
 
         protected override void CreateDataRow(object asset, int row, int index, TableElement table, double fontSize)
         {
-            Purchasing purchs = (Purchasing)asset;
+            Purchasing purchase = (Purchasing)asset;
 
             table.AddCell(row, 0, string.Empty, BkTextAlignment.Left, BkFontWeight.Bold, true);
-            table.AddCell(row, 1, $"{index}) {((!PageData.PrintAddress && purchs.ShortDescription != string.Empty) ? purchs.ShortDescription : purchs.Description)}", BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(row, 2, purchs.AmountOfTransaction.HasValue ? $"{purchs.AmountOfTransaction:### ### ### ##0.00}" : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
-            table.AddCell(row, 3, purchs.SourceOfCashResources, BkTextAlignment.Left, BkFontWeight.Bold, fontSize);
-            table.AddCell(row, 4, purchs.Grounds, BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 1, $"{index}) {((!PageData.PrintAddress && purchase.ShortDescription != string.Empty) ? purchase.ShortDescription : purchase.Description)}", BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 2, purchase.AmountOfTransaction.HasValue ? $"{purchase.AmountOfTransaction:### ### ### ##0.00}" : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
+            table.AddCell(row, 3, purchase.SourceOfCashResources, BkTextAlignment.Left, BkFontWeight.Bold, fontSize);
+            table.AddCell(row, 4, purchase.Grounds, BkTextAlignment.Left, BkFontWeight.Bold);
         }
 
         protected override IPage InitNewPage(bool isNextPage, int pageNumber)
@@ -131,8 +131,8 @@ namespace Fenvovia.Reporting.Factory
 
         protected override string GetXmlNode(object value)
         {
-            Purchasing purchsedObject = (Purchasing)value;
-            int index = PageData.Expenses.IndexOf(purchsedObject) + 1;
+            Purchasing purchase = (Purchasing)value;
+            int index = PageData.Expenses.IndexOf(purchase) + 1;
             XmlNode node = this.Xml.SelectSingleNode(string.Format("//Расход[position()={0}]", index));
             return node.OuterXml;
         }
