@@ -85,11 +85,11 @@ namespace Fenvovia.Reporting.Factory
 
         protected override string GetXmlNode(object value)
         {
-            var x = (Movable)value;
+            var movable = (Movable)value;
 
-            int idx = PageData.Movable.IndexOf(x) + 1;
+            int index = PageData.Movable.IndexOf(movable) + 1;
 
-            var result = Xml.SelectSingleNode(string.Format("//Собственность[position()={0}]", idx));
+            var result = Xml.SelectSingleNode(string.Format("//Собственность[position()={0}]", index));
 
             return result.OuterXml;
         }
@@ -108,12 +108,12 @@ namespace Fenvovia.Reporting.Factory
 
         protected override void CreateDataRow(object asset, int row, int index, TableElement table)
         {
-            var x = (Movable)asset;
+            var movable = (Movable)asset;
 
             table.AddCell(row, 0, string.Empty, BkTextAlignment.Left, BkFontWeight.Bold, true);
-            table.AddCell(row, 1, string.Format("{0}) {1}", index, x.Description), BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(row, 2, x.FormOfOwnership, BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(row, 3, x.PlaceOfRegistration, BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 1, string.Format("{0}) {1}", index, movable.Description), BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 2, movable.FormOfOwnership, BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 3, movable.PlaceOfRegistration, BkTextAlignment.Left, BkFontWeight.Bold);
         }
 
         protected override void CreateSubHeaderRow(object type, TableElement table)
