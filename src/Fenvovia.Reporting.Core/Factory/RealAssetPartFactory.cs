@@ -73,23 +73,23 @@ namespace Fenvovia.Reporting.Factory
         {
             var basePage = base.InitNewPage(isNextPage, pageNumber);
 
-            TextElement txtElement1 = null;
+            TextElement partHeader = null;
             if (!isNextPage)
             {
-                txtElement1 = new TextElement(string.Empty, "Раздел 3. Сведения об имуществе", string.Empty, _drawingContext);
-                txtElement1.FontSize = 12;
-                txtElement1.FontWeight = BkFontWeight.Bold;
-                txtElement1.Location = new BkPoint(PageSize.Width / 2 - txtElement1.TextWidth / 2, 78);
-                txtElement1.Width = txtElement1.TextWidth;
-                basePage.Elements.Add(txtElement1);
+                partHeader = new TextElement(string.Empty, "Раздел 3. Сведения об имуществе", string.Empty, _drawingContext);
+                partHeader.FontSize = 12;
+                partHeader.FontWeight = BkFontWeight.Bold;
+                partHeader.Location = new BkPoint(PageSize.Width / 2 - partHeader.TextWidth / 2, 78);
+                partHeader.Width = partHeader.TextWidth;
+                basePage.Elements.Add(partHeader);
             }            
 
-            var txtElement2 = new TextElement(string.Empty, $"3.1. Недвижимое имущество{(isNextPage ? " (продолжение)" : string.Empty)}", string.Empty, _drawingContext);
-            txtElement2.FontSize = 12;
-            txtElement2.FontWeight = BkFontWeight.Bold;
-            txtElement2.Location = new BkPoint(PageSize.Width / 2 - txtElement2.TextWidth / 2, isNextPage ? 78 : txtElement1.TextHeight + 78);
-            txtElement2.Width = txtElement2.TextWidth;
-            basePage.Elements.Add(txtElement2);
+            var subHeader = new TextElement(string.Empty, $"3.1. Недвижимое имущество{(isNextPage ? " (продолжение)" : string.Empty)}", string.Empty, _drawingContext);
+            subHeader.FontSize = 12;
+            subHeader.FontWeight = BkFontWeight.Bold;
+            subHeader.Location = new BkPoint(PageSize.Width / 2 - subHeader.TextWidth / 2, isNextPage ? 78 : partHeader.TextHeight + 78);
+            subHeader.Width = subHeader.TextWidth;
+            basePage.Elements.Add(subHeader);
 
             var currentTable = new TableElement(PageSize.Width - Padding.Left - Padding.Right, _drawingContext);
             currentTable.Location = new BkPoint(87, isNextPage ? 106 : 124);
