@@ -28,7 +28,7 @@ namespace Fenvovia.Reporting.Factory
                 p2Header = new TextElement(string.Empty, "Раздел 5. Сведения о ценных бумагах", string.Empty, _drawingContext);
                 p2Header.FontSize = 12;
                 p2Header.FontWeight = BkFontWeight.Bold;
-                p2Header.Location = new BkPoint(PageSize.Width / 2 - p2Header.TextWidth / 2, (float)78);
+                p2Header.Location = new BkPoint(PageSize.Width / 2 - p2Header.TextWidth / 2, 78);
                 p2Header.Width = p2Header.TextWidth;
                 result.Elements.Add(p2Header);
             }
@@ -40,10 +40,9 @@ namespace Fenvovia.Reporting.Factory
             result.Elements.Add(header);
 
             var tableWidth = PageSize.Width - Padding.Left - Padding.Right;
-            float left = (float)(87);
 
             TableElement table = new TableElement(tableWidth, _drawingContext);
-            table.Location = new BkPoint(left, (float)(!isNextPage ? 124 : 106));
+            table.Location = new BkPoint(87, !isNextPage ? 124 : 106);
             table.AddColumn(new TableColumn("№\nп/п", 35));
             table.AddColumn(new TableColumn("Наименование и\nорганизационно-\nправовая форма\nорганизации", 128));
             table.AddColumn(new TableColumn("Местонахождение\nорганизации (адрес)", 150));
@@ -95,7 +94,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(row, 0, index.ToString(), BkTextAlignment.Center, BkFontWeight.Bold, false, false);
             table.AddCell(row, 1, entry.OrganizationName, BkTextAlignment.Left, BkFontWeight.Bold, false, false);
             table.AddCell(row, 2, entry.OrganizationAddress, BkTextAlignment.Left, BkFontWeight.Bold, false, false);
-            table.AddCell(row, 3, entry.OrganizationCapital == null ? string.Empty : ((double)entry.OrganizationCapital.Value).ToString("### ### ### ##0.00"), BkTextAlignment.Right, BkFontWeight.Bold, false, false);
+            table.AddCell(row, 3, entry.OrganizationCapital == null ? string.Empty : entry.OrganizationCapital.Value.ToString("### ### ### ##0.00"), BkTextAlignment.Right, BkFontWeight.Bold, false, false);
             table.AddCell(row, 4, entry.MarketShare, BkTextAlignment.Left, BkFontWeight.Bold, false, false);
             table.AddCell(row, 5, entry.Grounds, BkTextAlignment.Left, BkFontWeight.Bold, false, false);
         }

@@ -26,15 +26,14 @@ namespace Fenvovia.Reporting.Factory
             var header = new TextElement(string.Empty, $"3.4. Утилитарные цифровые права {(isNextPage ? "(продолжение)" : string.Empty)}", string.Empty, _drawingContext);
             header.FontSize = 12;
             header.FontWeight = BkFontWeight.Bold;
-            header.Location = new BkPoint(PageSize.Width / 2 - header.TextWidth / 2, (float)78);
+            header.Location = new BkPoint(PageSize.Width / 2 - header.TextWidth / 2, 78);
             header.Width = header.TextWidth;
             result.Elements.Add(header);
 
             var tableWidth = PageSize.Width - Padding.Left - Padding.Right;
-            float left = (float)(87);
 
             TableElement table = new TableElement(tableWidth, _drawingContext);
-            table.Location = new BkPoint(left, (float)106);
+            table.Location = new BkPoint(87, 106);
             table.AddColumn(new TableColumn("№\nп/п", 35));
             table.AddColumn(new TableColumn("Уникальное условное\nобозначение", 225));
             table.AddColumn(new TableColumn("Дата\nприобретения", 100));
