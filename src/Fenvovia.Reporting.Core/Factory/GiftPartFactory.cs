@@ -212,7 +212,7 @@ namespace Fenvovia.Reporting.Factory
 
                 if (!_pageBreak)
                 {
-                    var capitalIssuesTail = !digitalCurrencies.Any() ? new List<Gift>() : new List<Gift>() { digitalCurrencies.Last() };
+                    var digitalCurrenciesTail = !digitalCurrencies.Any() ? new List<Gift>() : new List<Gift>() { digitalCurrencies.Last() };
 
                     if (table.Location.Y + table.Height > page.BottomBoundOfData - 20 - _text1.Height - _table.Height - _text3.Height - 40)
                     {
@@ -223,7 +223,7 @@ namespace Fenvovia.Reporting.Factory
                             table.RemoveRow(table.RowCount);
                         }
 
-                        if (capitalIssuesTail.Any())
+                        if (digitalCurrenciesTail.Any())
                         {
                             PreparePageData();
                         }
@@ -243,7 +243,7 @@ namespace Fenvovia.Reporting.Factory
 
                         page = InitNewPage(true, ++_currentPageNumber);
                         page.BottomBoundOfData -= 20 + _text1.Height + _table.Height + _text3.Height + 40;
-                        AddContentToTable(capitalIssuesTail, ref page, digitalCurrencies.Count - 1);
+                        AddContentToTable(digitalCurrenciesTail, ref page, digitalCurrencies.Count - 1);
                     }
                 }
 
