@@ -13,11 +13,11 @@ namespace Fenvovia.Reporting.Factory
     [Serializable]
     public class GiftPartFactory : PageFactoryGeneric<GiftDto>
     {
-        private readonly TextElement _text1;
+        private readonly TextElement _confirmation;
         private readonly TextElement _date;
-        private readonly TableElement _table;
-        private readonly TextElement _text2;
-        private readonly TextElement _text3;
+        private readonly TableElement _signatureBox;
+        private readonly TextElement _signatureCaption;
+        private readonly TextElement _receiverSignature;
         private int _subElementCount;
         private GiftAssetTypes _type;
         private bool _lastRow;
@@ -28,19 +28,19 @@ namespace Fenvovia.Reporting.Factory
 
         public GiftPartFactory(BkSize pageSize, BkThickness padding, int startPage, BarcodeService bs, IDeclarationControl declarationControl) : base(pageSize, padding, startPage, bs, declarationControl)
         {
-            _text1 = new TextElement(string.Empty, "Достоверность и полноту настоящих сведений подтверждаю.", string.Empty, _drawingContext);
+            _confirmation = new TextElement(string.Empty, "Достоверность и полноту настоящих сведений подтверждаю.", string.Empty, _drawingContext);
             _date = new TextElement(string.Empty, DateTime.Now.ToStringRULong(), string.Empty, _drawingContext)
             {
                 FontWeight = BkFontWeight.Bold
             };
-            _text2 = new TextElement(string.Empty, "(подпись лица, представляющего сведения)", string.Empty, _drawingContext)
+            _signatureCaption = new TextElement(string.Empty, "(подпись лица, представляющего сведения)", string.Empty, _drawingContext)
             {
                 FontSize = 6
             };
-            _table = new TableElement(508, _drawingContext);
-            _table.AddColumn(new TableColumn(string.Empty, (int)_table.Width));
-            _table.Cells[0].SetCellHeight(60);
-            _text3 = new TextElement(string.Empty, string.Empty, "(Ф.И.О. и подпись лица, принявшего справку)", _drawingContext)
+            _signatureBox = new TableElement(508, _drawingContext);
+            _signatureBox.AddColumn(new TableColumn(string.Empty, (int)_signatureBox.Width));
+            _signatureBox.Cells[0].SetCellHeight(60);
+            _receiverSignature = new TextElement(string.Empty, string.Empty, "(Ф.И.О. и подпись лица, принявшего справку)", _drawingContext)
             {
                 NeedSeparator = true,
                 Width = PageSize.Width - Padding.Left - 40
@@ -125,7 +125,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(1, 2, "3", BkTextAlignment.Center, BkFontWeight.Normal);
             table.AddCell(1, 3, "4", BkTextAlignment.Center, BkFontWeight.Normal);
 
-            table.MaxRowHeigth = 720 - (table.Location.Y + table.Height) - (20 + _text1.Height + _table.Height + _text3.Height + 40);
+            table.MaxRowHeigth = 720 - (table.Location.Y + table.Height) - (20 + _confirmation.Height + _signatureBox.Height + _receiverSignature.Height + 40);
             table.FirstDataRowNumber = 4;
 
             page.Elements.Add(table);
@@ -214,7 +214,7 @@ namespace Fenvovia.Reporting.Factory
                 {
                     var digitalCurrenciesTail = !digitalCurrencies.Any() ? new List<Gift>() : new List<Gift>() { digitalCurrencies.Last() };
 
-                    if (table.Location.Y + table.Height > page.BottomBoundOfData - 20 - _text1.Height - _table.Height - _text3.Height - 40)
+                    if (table.Location.Y + table.Height > page.BottomBoundOfData - 20 - _confirmation.Height - _signatureBox.Height - _receiverSignature.Height - 40)
                     {
                         table.RemoveRow(table.RowCount);
 
@@ -242,7 +242,7 @@ namespace Fenvovia.Reporting.Factory
                         _lastRow = true;
 
                         page = InitNewPage(true, ++_currentPageNumber);
-                        page.BottomBoundOfData -= 20 + _text1.Height + _table.Height + _text3.Height + 40;
+                        page.BottomBoundOfData -= 20 + _confirmation.Height + _signatureBox.Height + _receiverSignature.Height + 40;
                         AddContentToTable(digitalCurrenciesTail, ref page, digitalCurrencies.Count - 1);
                     }
                 }
@@ -260,22 +260,22 @@ namespace Fenvovia.Reporting.Factory
         {
             var table = page.Elements.OfType<TableElement>().ToList()[0];
 
-            _text1.Location = new BkPoint(Padding.Left + 10, table.Location.Y + table.Height + 30);
-            page.Elements.Add(_text1);
+            _confirmation.Location = new BkPoint(Padding.Left + 10, table.Location.Y + table.Height + 30);
+            page.Elements.Add(_confirmation);
             _date.Text = PageData.SignDate.ToStringRULong();
-            _date.Location = new BkPoint(Padding.Left + 10, table.Location.Y + table.Height + 30 + 10 + _text1.Height + _table.Cells[0].Height - (_table.Cells[0].Height / 2) - (_date.Height / 2));
+            _date.Location = new BkPoint(Padding.Left + 10, table.Location.Y + table.Height + 30 + 10 + _confirmation.Height + _signatureBox.Cells[0].Height - (_signatureBox.Cells[0].Height / 2) - (_date.Height / 2));
             page.Elements.Add(_date);
 
-            _table.Location = new BkPoint(Padding.Left + 150, table.Location.Y + table.Height + 30 + 10 + _text1.Height);
-            _table.Cells[0].Location = _table.Location;
+            _signatureBox.Location = new BkPoint(Padding.Left + 150, table.Location.Y + table.Height + 30 + 10 + _confirmation.Height);
+            _signatureBox.Cells[0].Location = _signatureBox.Location;
 
-            page.Elements.Add(_table);
+            page.Elements.Add(_signatureBox);
 
-            _text2.Location = new BkPoint(_table.Location.X + (_table.Width / 2) - (_text2.TextWidth / 2), _table.Location.Y + _table.Height + 2);
-            page.Elements.Add(_text2);
+            _signatureCaption.Location = new BkPoint(_signatureBox.Location.X + (_signatureBox.Width / 2) - (_signatureCaption.TextWidth / 2), _signatureBox.Location.Y + _signatureBox.Height + 2);
+            page.Elements.Add(_signatureCaption);
 
-            _text3.Location = new BkPoint(Padding.Left, _text2.Location.Y + _text2.Height + 15);
-            page.Elements.Add(_text3);
+            _receiverSignature.Location = new BkPoint(Padding.Left, _signatureCaption.Location.Y + _signatureCaption.Height + 15);
+            page.Elements.Add(_receiverSignature);
         }
     }
 }
