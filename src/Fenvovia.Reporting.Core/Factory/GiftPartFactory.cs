@@ -53,19 +53,19 @@ namespace Fenvovia.Reporting.Factory
 
             switch (value.ToInt32(System.Globalization.CultureInfo.CurrentCulture.NumberFormat))
             {
-                case 0:
+                case (int)GiftAssetTypes.GroundArea:
                     return "Земельные участки";
-                case 1:
+                case (int)GiftAssetTypes.OtherRealAsset:
                     return "Иное недвижимое имущество";
-                case 2:
+                case (int)GiftAssetTypes.Vehical:
                     return "Транспортные средства";
-                case 4:
+                case (int)GiftAssetTypes.FinanceDigitalAssets:
                     return "Цифровые финансовые активы";
-                case 5:
+                case (int)GiftAssetTypes.OtherDigitalRights:
                     return "Цифровые права, включающие одновременно цифровые финансовые активы и иные цифровые права";
-                case 6:
+                case (int)GiftAssetTypes.UtilityDigitalRights:
                     return "Утилитарные цифровые права";
-                case 7:
+                case (int)GiftAssetTypes.DigitalCurrency:
                     return "Цифровая валюта";
                 default:
                     return "Ценные бумаги";
