@@ -16,7 +16,7 @@ namespace Fenvovia.Reporting.Factory
         #region fields
         private TextElement _subHeader;
         private readonly TextElement _total;
-        private readonly TextElement _total1;
+        private readonly TextElement _totalValue;
         private bool _lastRow { get; set; }
         #endregion
 
@@ -47,9 +47,9 @@ namespace Fenvovia.Reporting.Factory
             _total = new TextElement(string.Empty, "Итого по разделу 5 \"Сведения о ценных бумагах\" суммарная декларированная стоимость ценных бумаг, включая доли участия в коммерческих организациях (руб.),", string.Empty, _drawingContext);
             _total.Width = 425;
 
-            _total1 = new TextElement(string.Empty, "0,00", string.Empty, _drawingContext);
-            _total1.NeedSeparator = true;
-            _total1.Width = 280;
+            _totalValue = new TextElement(string.Empty, "0,00", string.Empty, _drawingContext);
+            _totalValue.NeedSeparator = true;
+            _totalValue.Width = 280;
         }
 
         protected override IPage InitNewPage(bool isNextPage, int pageNumber)
@@ -113,7 +113,7 @@ namespace Fenvovia.Reporting.Factory
 
                 var table = page.Elements.OfType<TableElement>().ToList()[0];
 
-                if (table.Location.Y + table.Height + _total.Height + _total1.Height + 15 >= page.BottomBoundOfData)
+                if (table.Location.Y + table.Height + _total.Height + _totalValue.Height + 15 >= page.BottomBoundOfData)
                 {
                     table = page.Elements.OfType<TableElement>().ToList()[0];
                     table.RemoveRow(table.RowCount);
@@ -127,9 +127,9 @@ namespace Fenvovia.Reporting.Factory
                     _pageBreak = false;
                     _lastRow = true;
                     page = InitNewPage(true, ++_currentPageNumber);
-                    page.BottomBoundOfData = page.BottomBoundOfData - _total.Height - _total1.Height - 15;
+                    page.BottomBoundOfData = page.BottomBoundOfData - _total.Height - _totalValue.Height - 15;
                     table = page.Elements.OfType<TableElement>().ToList()[0];
-                    table.MaxRowHeigth = table.MaxRowHeigth - _total.Height - _total1.Height - 15;
+                    table.MaxRowHeigth = table.MaxRowHeigth - _total.Height - _totalValue.Height - 15;
                     var list = new List<NegotiablePaper>();
                     list.Add(PageData.NegotiablePaper[PageData.NegotiablePaper.Count - 1]);
                     AddContentToTable(list, ref page);
@@ -149,11 +149,11 @@ namespace Fenvovia.Reporting.Factory
         {
             _total.Location = new BkPoint(page.Padding.Left, table.Location.Y + table.Height + 10);
             page.Elements.Add(_total);
-            _total1.Text = PageData.TotalCost.FormatRU();
+            _totalValue.Text = PageData.TotalCost.FormatRU();
             if (PageData.TotalCost > 0)
-                _total1.FontWeight = BkFontWeight.Bold;
-            _total1.Location = new BkPoint(page.Padding.Left, _total.Location.Y + _total.Height + 5);
-            page.Elements.Add(_total1);
+                _totalValue.FontWeight = BkFontWeight.Bold;
+            _totalValue.Location = new BkPoint(page.Padding.Left, _total.Location.Y + _total.Height + 5);
+            page.Elements.Add(_totalValue);
         }
 
         protected override void CreateDataRow(object asset, int row, int index, TableElement table)
