@@ -94,9 +94,9 @@ namespace Fenvovia.Reporting.Factory
 
         protected override string GetXmlNode(object value)
         {
-            var x = (NegotiablePaper)value;
+            var paper = (NegotiablePaper)value;
 
-            int idx = PageData.NegotiablePaper.IndexOf(x) + 1;
+            int idx = PageData.NegotiablePaper.IndexOf(paper) + 1;
 
             var result = Xml.SelectSingleNode(string.Format("//ЦеннаяБумага[position()={0}]", idx));
 
@@ -158,14 +158,14 @@ namespace Fenvovia.Reporting.Factory
 
         protected override void CreateDataRow(object asset, int row, int index, TableElement table)
         {
-            var x = (NegotiablePaper)asset;
+            var paper = (NegotiablePaper)asset;
 
             table.AddCell(row, 0, !_lastRow ? index.ToString() : PageData.NegotiablePaper.Count.ToString(), BkTextAlignment.Center, BkFontWeight.Bold);
-            table.AddCell(row, 1, x.Type, BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(row, 2, x.Issuer, BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(row, 3, x.NominalValue != null ? x.NominalValue.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
-            table.AddCell(row, 4, x.TotalAamount != null ? x.TotalAamount.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
-            table.AddCell(row, 5, x.TotalCost != null ? x.TotalCost.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
+            table.AddCell(row, 1, paper.Type, BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 2, paper.Issuer, BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 3, paper.NominalValue != null ? paper.NominalValue.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
+            table.AddCell(row, 4, paper.TotalAamount != null ? paper.TotalAamount.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
+            table.AddCell(row, 5, paper.TotalCost != null ? paper.TotalCost.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
         }
     }
 }
