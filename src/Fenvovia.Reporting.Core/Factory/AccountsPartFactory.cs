@@ -87,8 +87,8 @@ namespace Fenvovia.Reporting.Factory
         protected override string GetXmlNode(object value)
         {
             Account account = (Account)value;
-            int num = PageData.Accounts.IndexOf(account) + 1;
-            return Xml.SelectSingleNode(string.Format("//Счет[position()={0}]", num)).OuterXml;
+            int index = PageData.Accounts.IndexOf(account) + 1;
+            return Xml.SelectSingleNode(string.Format("//Счет[position()={0}]", index)).OuterXml;
         }
 
         protected override void CreateDataRow(object asset, int row, int index, TableElement table)

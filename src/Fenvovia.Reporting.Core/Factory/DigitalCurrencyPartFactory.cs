@@ -59,8 +59,8 @@ namespace Fenvovia.Reporting.Factory
 
         protected override string GetXmlNode(object value)
         {
-            DigitalCurrency cur = (DigitalCurrency)value;
-            int index = PageData.DigitalCurrency.IndexOf(cur) + 1;
+            DigitalCurrency currency = (DigitalCurrency)value;
+            int index = PageData.DigitalCurrency.IndexOf(currency) + 1;
             return Xml.SelectSingleNode($"//Цифровая_валюта[position()={index}]").OuterXml;
         }
 

@@ -83,8 +83,8 @@ namespace Fenvovia.Reporting.Factory
         {
             if (value is FinanceDigitalAssets asset)
             {
-                int indexat = PageData.FinanceDigitalRights.Where(s => s is FinanceDigitalAssets).ToList().IndexOf(asset) + 1;
-                return Xml.SelectSingleNode($"//Цифровые_финансовые_активы[position()={indexat}]").OuterXml;
+                int index = PageData.FinanceDigitalRights.Where(s => s is FinanceDigitalAssets).ToList().IndexOf(asset) + 1;
+                return Xml.SelectSingleNode($"//Цифровые_финансовые_активы[position()={index}]").OuterXml;
             }
 
             if (value is OtherDigitalRights dr)
