@@ -72,7 +72,7 @@ namespace Fenvovia.Reporting.Factory
                 basePage.Elements.Add(txtElement1);
             }            
 
-            var txtElement2 = new TextElement(string.Empty, string.Format($"6.1. Объекты недвижимого имущества, находящиеся в пользовании{(isNextPage ? " (продолжение)" : string.Empty)}"), string.Empty, _drawingContext);
+            var txtElement2 = new TextElement(string.Empty, $"6.1. Объекты недвижимого имущества, находящиеся в пользовании{(isNextPage ? " (продолжение)" : string.Empty)}", string.Empty, _drawingContext);
             txtElement2.FontSize = 12;
             txtElement2.FontWeight = BkFontWeight.Bold;
             txtElement2.Location = new BkPoint(PageSize.Width / 2 - txtElement2.TextWidth / 2, isNextPage ? 78 : txtElement1.TextHeight + 78);
