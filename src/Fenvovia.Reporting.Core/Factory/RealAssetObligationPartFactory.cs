@@ -61,23 +61,23 @@ namespace Fenvovia.Reporting.Factory
         {
             var basePage = base.InitNewPage(isNextPage, pageNumber);
 
-            TextElement txtElement1 = null;
+            TextElement partHeader = null;
             if (!isNextPage)
             {
-                txtElement1 = new TextElement(string.Empty, "Раздел 6. Сведения об обязательствах имущественного характера", string.Empty, _drawingContext);
-                txtElement1.FontSize = 12;
-                txtElement1.FontWeight = BkFontWeight.Bold;
-                txtElement1.Location = new BkPoint(PageSize.Width / 2 - txtElement1.TextWidth / 2, 78);
-                txtElement1.Width = txtElement1.TextWidth;
-                basePage.Elements.Add(txtElement1);
+                partHeader = new TextElement(string.Empty, "Раздел 6. Сведения об обязательствах имущественного характера", string.Empty, _drawingContext);
+                partHeader.FontSize = 12;
+                partHeader.FontWeight = BkFontWeight.Bold;
+                partHeader.Location = new BkPoint(PageSize.Width / 2 - partHeader.TextWidth / 2, 78);
+                partHeader.Width = partHeader.TextWidth;
+                basePage.Elements.Add(partHeader);
             }            
 
-            var txtElement2 = new TextElement(string.Empty, $"6.1. Объекты недвижимого имущества, находящиеся в пользовании{(isNextPage ? " (продолжение)" : string.Empty)}", string.Empty, _drawingContext);
-            txtElement2.FontSize = 12;
-            txtElement2.FontWeight = BkFontWeight.Bold;
-            txtElement2.Location = new BkPoint(PageSize.Width / 2 - txtElement2.TextWidth / 2, isNextPage ? 78 : txtElement1.TextHeight + 78);
-            txtElement2.Width = txtElement2.TextWidth;
-            basePage.Elements.Add(txtElement2);
+            var header = new TextElement(string.Empty, $"6.1. Объекты недвижимого имущества, находящиеся в пользовании{(isNextPage ? " (продолжение)" : string.Empty)}", string.Empty, _drawingContext);
+            header.FontSize = 12;
+            header.FontWeight = BkFontWeight.Bold;
+            header.Location = new BkPoint(PageSize.Width / 2 - header.TextWidth / 2, isNextPage ? 78 : partHeader.TextHeight + 78);
+            header.Width = header.TextWidth;
+            basePage.Elements.Add(header);
 
             var currentTable = new TableElement(PageSize.Width - Padding.Left - Padding.Right, _drawingContext);
             currentTable.Location = new BkPoint(87, isNextPage ? 106 : 124);
@@ -98,7 +98,7 @@ namespace Fenvovia.Reporting.Factory
             currentTable.MaxRowHeigth = 720 - (currentTable.Location.Y + currentTable.Height);
             basePage.Elements.Add(currentTable);
 
-            var noteElement1 = new NoteElement(txtElement2, basePage, _drawingContext);
+            var noteElement1 = new NoteElement(header, basePage, _drawingContext);
             noteElement1.Index = 1;
             noteElement1.Note = "Указываются по состоянию на отчетную дату";
             basePage.Notes.Add(noteElement1);

@@ -22,20 +22,20 @@ namespace Fenvovia.Reporting.Factory
         {
             var result = base.InitNewPage(isNextPage, pageNumber);
 
-            TextElement p2Header = null;
+            TextElement partHeader = null;
             if (!isNextPage)
             {
-                p2Header = new TextElement(string.Empty, "Раздел 5. Сведения о ценных бумагах", string.Empty, _drawingContext);
-                p2Header.FontSize = 12;
-                p2Header.FontWeight = BkFontWeight.Bold;
-                p2Header.Location = new BkPoint(PageSize.Width / 2 - p2Header.TextWidth / 2, 78);
-                p2Header.Width = p2Header.TextWidth;
-                result.Elements.Add(p2Header);
+                partHeader = new TextElement(string.Empty, "Раздел 5. Сведения о ценных бумагах", string.Empty, _drawingContext);
+                partHeader.FontSize = 12;
+                partHeader.FontWeight = BkFontWeight.Bold;
+                partHeader.Location = new BkPoint(PageSize.Width / 2 - partHeader.TextWidth / 2, 78);
+                partHeader.Width = partHeader.TextWidth;
+                result.Elements.Add(partHeader);
             }
             var header = new TextElement(string.Empty, $"5.1. Акции и иное участие в коммерческих организациях и фондах{(isNextPage ? " (продолжение)" : string.Empty)}", string.Empty, _drawingContext);
             header.FontSize = 12;
             header.FontWeight = BkFontWeight.Bold;
-            header.Location = new BkPoint(PageSize.Width / 2 - header.TextWidth / 2, !isNextPage ? p2Header.TextHeight + 78 : 78);
+            header.Location = new BkPoint(PageSize.Width / 2 - header.TextWidth / 2, !isNextPage ? partHeader.TextHeight + 78 : 78);
             header.Width = header.TextWidth;
             result.Elements.Add(header);
 
