@@ -32,7 +32,7 @@ namespace Fenvovia.Reporting
         }
         
         private QrCodeInfo CreateQrInfo(string xml, byte partNumber, ushort pageNumberAtPart, ushort pagesCountAtPart,
-            ushort totalPagesCount, DateTime printigTime)
+            ushort totalPagesCount, DateTime printingTime)
         {
             var info = new QrCodeInfo(xml, partNumber, pageNumberAtPart, pagesCountAtPart, totalPagesCount,
                 string.IsNullOrEmpty(this._declaration.Talker.Identity.FullNumber)
@@ -40,7 +40,7 @@ namespace Fenvovia.Reporting
                     : this._declaration.Talker.Identity.FullNumber,
                 (int)this._declaration.Ownership != 0
                     ? this._declaration.Relation.Identity.FullNumber
-                    : string.Empty, this._declaration.IsUpdating, printigTime);
+                    : string.Empty, this._declaration.IsUpdating, printingTime);
             
             this.TimeMark = info.TimeMark;
             this.PassportNumber = info.PassportNumber;
@@ -49,24 +49,24 @@ namespace Fenvovia.Reporting
             return info;
         }
 
-        public bool IsInSizeBottomQRCodes(string xml, int partNumber, DateTime printigTime)
+        public bool IsInSizeBottomQRCodes(string xml, int partNumber, DateTime printingTime)
         {
             ErrorCorrectionLevelExternal level = default;
             int size = default;
             global::Contracts.ZipType zipType = default;
-            var info = this.CreateQrInfo(xml, (byte)partNumber, ushort.MaxValue, ushort.MaxValue, ushort.MaxValue, printigTime);
+            var info = this.CreateQrInfo(xml, (byte)partNumber, ushort.MaxValue, ushort.MaxValue, ushort.MaxValue, printingTime);
             return this._qr.IsInsizeLowerQrCodes(info, ref level, ref size, ref zipType);
         }
 
         public List<byte[]> GenerateBottomQRCodes(string xml, int partNumber, int pageNumberAtPart,
-            int pagesCountAtPart, int totalPagesCount, DateTime printigTime, ReserveData reserveData, out List<string> qrCodeStrings)
+            int pagesCountAtPart, int totalPagesCount, DateTime printingTime, ReserveData reserveData, out List<string> qrCodeStrings)
         {
             var info = this.CreateQrInfo(xml, (byte)partNumber, (ushort)pageNumberAtPart, (ushort)pagesCountAtPart,
-                (ushort)totalPagesCount, printigTime);
+                (ushort)totalPagesCount, printingTime);
 
             var otherPage = new OtherPageQrCodes((QRLib.Data.ReserveData)reserveData);
             var qrData = otherPage.GetQrCodes(info).ToList();
-            qrCodeStrings = ((BaseQrPage)otherPage).QrCodeStrings;
+            qrCodeStrings = otherPage.QrCodeStrings;
 
             return qrData;
         }
@@ -130,10 +130,10 @@ namespace Fenvovia.Reporting
 
             var info = this.CreateQrInfo(xml, 0, 1, 1, totalPagesCount, printingTime);
             var firstPage = new FirstPageQrCodes((QRLib.Data.ReserveData)reserveData);
-            ((BaseQrPage)firstPage).CheckIsInSize(info);
+            firstPage.CheckIsInSize(info);
 
             var qrCodes = firstPage.GetQrCodes(info).ToList();
-            qrCodeStrings = ((BaseQrPage)firstPage).QrCodeStrings;
+            qrCodeStrings = firstPage.QrCodeStrings;
 
             return qrCodes;
         }
