@@ -38,7 +38,7 @@ namespace Fenvovia.Reporting
                 string.IsNullOrEmpty(this._declaration.Talker.Identity.FullNumber)
                     ? "0000000000"
                     : this._declaration.Talker.Identity.FullNumber,
-                (int)this._declaration.Ownership != 0
+                this._declaration.Ownership != Fenvovia.Reporting.ReportModel.Ownership.Self
                     ? this._declaration.Relation.Identity.FullNumber
                     : string.Empty, this._declaration.IsUpdating, printingTime);
             
