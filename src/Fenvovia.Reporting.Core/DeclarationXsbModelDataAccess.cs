@@ -369,7 +369,7 @@ namespace Fenvovia.Reporting
                 switch (expense)
                 {
                     case РасходНаПриобретениеЗемельногоУчастка landExpense:
-                        name = (expense as РасходНаПриобретениеЗемельногоУчастка)?.ЗемельныйУчасток?.НаименованиеИмущества;
+                        name = landExpense.ЗемельныйУчасток?.НаименованиеИмущества;
                         ground = landExpense.ОснованиеПриобретения;
                         moneySource = landExpense.ИсточникСредствДляПечати;
                         realEstateDescription = landExpense.ЗемельныйУчасток.НаименованиеИмуществаБезАдреса;
@@ -381,8 +381,7 @@ namespace Fenvovia.Reporting
                         moneySource = vehicleExpense.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.Vehical;
                         break;
-                    case РасходНаПриобретениеЦенныхБумаг _:
-                        var rcb = expense as РасходНаПриобретениеЦенныхБумаг;
+                    case РасходНаПриобретениеЦенныхБумаг rcb:
                         name = rcb.Наименование;
                         ground = rcb.ОснованиеПриобретения;
                         moneySource = rcb.ИсточникСредствДляПечати;
@@ -395,22 +394,19 @@ namespace Fenvovia.Reporting
                         }
 
                         break;
-                    case РасходНаПриобретениеЦифровогоФинансовогоАктива _:
-                        var rfin = expense as РасходНаПриобретениеЦифровогоФинансовогоАктива;
+                    case РасходНаПриобретениеЦифровогоФинансовогоАктива rfin:
                         name = rfin.Наименование;
                         ground = rfin.ОснованиеПриобретения;
                         moneySource = rfin.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.FinanceDigitalAssets;
                         break;
-                    case РасходНаПриобретениеЦифровойВалюты _:
-                        var rval = expense as РасходНаПриобретениеЦифровойВалюты;
+                    case РасходНаПриобретениеЦифровойВалюты rval:
                         name = rval.Наименование;
                         ground = rval.ОснованиеПриобретения;
                         moneySource = rval.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.DigitalCurrency;
                         break;
-                    case РасходНаПриобретениеИногоНедвижимогоИмущества _:
-                        var room = expense as РасходНаПриобретениеИногоНедвижимогоИмущества;
+                    case РасходНаПриобретениеИногоНедвижимогоИмущества room:
                         ground = room.ОснованиеПриобретения;
                         moneySource = room.ИсточникСредствДляПечати;
                         name = room.ИноеНедвижимоеИмущество?.НаименованиеИмущества;
