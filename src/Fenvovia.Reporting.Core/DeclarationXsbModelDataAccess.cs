@@ -381,36 +381,36 @@ namespace Fenvovia.Reporting
                         moneySource = vehicleExpense.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.Vehical;
                         break;
-                    case РасходНаПриобретениеЦенныхБумаг rcb:
-                        name = rcb.Наименование;
-                        ground = rcb.ОснованиеПриобретения;
-                        moneySource = rcb.ИсточникСредствДляПечати;
+                    case РасходНаПриобретениеЦенныхБумаг paperExpense:
+                        name = paperExpense.Наименование;
+                        ground = paperExpense.ОснованиеПриобретения;
+                        moneySource = paperExpense.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.CapitalIssues;
 
-                        var cenniaBumaga = rcb.ЦенныеБумагиИлиУчастиеВКоммерческихОрганизацияхИФондах as ЦеннаяБумага;
-                        if (cenniaBumaga != null && string.IsNullOrEmpty(name))
+                        var paper = paperExpense.ЦенныеБумагиИлиУчастиеВКоммерческихОрганизацияхИФондах as ЦеннаяБумага;
+                        if (paper != null && string.IsNullOrEmpty(name))
                         {
-                            name = ПолучитьОписаниеДляЦеннойБумаги(cenniaBumaga);
+                            name = ПолучитьОписаниеДляЦеннойБумаги(paper);
                         }
 
                         break;
-                    case РасходНаПриобретениеЦифровогоФинансовогоАктива rfin:
-                        name = rfin.Наименование;
-                        ground = rfin.ОснованиеПриобретения;
-                        moneySource = rfin.ИсточникСредствДляПечати;
+                    case РасходНаПриобретениеЦифровогоФинансовогоАктива digitalAssetExpense:
+                        name = digitalAssetExpense.Наименование;
+                        ground = digitalAssetExpense.ОснованиеПриобретения;
+                        moneySource = digitalAssetExpense.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.FinanceDigitalAssets;
                         break;
-                    case РасходНаПриобретениеЦифровойВалюты rval:
-                        name = rval.Наименование;
-                        ground = rval.ОснованиеПриобретения;
-                        moneySource = rval.ИсточникСредствДляПечати;
+                    case РасходНаПриобретениеЦифровойВалюты currencyExpense:
+                        name = currencyExpense.Наименование;
+                        ground = currencyExpense.ОснованиеПриобретения;
+                        moneySource = currencyExpense.ИсточникСредствДляПечати;
                         type = PurchasingAssetTypes.DigitalCurrency;
                         break;
-                    case РасходНаПриобретениеИногоНедвижимогоИмущества room:
-                        ground = room.ОснованиеПриобретения;
-                        moneySource = room.ИсточникСредствДляПечати;
-                        name = room.ИноеНедвижимоеИмущество?.НаименованиеИмущества;
-                        realEstateDescription = room.ИноеНедвижимоеИмущество?.НаименованиеИмуществаБезАдреса;
+                    case РасходНаПриобретениеИногоНедвижимогоИмущества realEstateExpense:
+                        ground = realEstateExpense.ОснованиеПриобретения;
+                        moneySource = realEstateExpense.ИсточникСредствДляПечати;
+                        name = realEstateExpense.ИноеНедвижимоеИмущество?.НаименованиеИмущества;
+                        realEstateDescription = realEstateExpense.ИноеНедвижимоеИмущество?.НаименованиеИмуществаБезАдреса;
                         type = PurchasingAssetTypes.OtherRealAsset;
                         break;
                 }
