@@ -521,9 +521,7 @@ namespace Fenvovia.Reporting
                 accountItem.LendingAgencyNameAndAddress = account.КредитнаяОрганизацияДляПечати;
                 accountItem.TypeAndCurrency = account.ВидСчетаИВалютаДляПечати;
                 accountItem.OpeningDate = DateTime.TryParse(account.ДатаОткрытияСчетаДляПечати, new CultureInfo("ru-RU"), DateTimeStyles.None, out var result) ? new DateTime?(result) : new DateTime?();
-                decimal? остатокНаСчете = account.ОстатокНаСчете;
-                double valueOrDefault = (остатокНаСчете.HasValue ? new double?((double)остатокНаСчете.GetValueOrDefault()) : new double?()) ?? 0.0;
-                accountItem.Balance = valueOrDefault;
+                accountItem.Balance = (double)(account.ОстатокНаСчете ?? 0);
                 accountItem.CashDeposit = account.СуммаПоступившихСредствДляПечати;
                 accountItem.Счет = account;
 
