@@ -198,10 +198,10 @@ namespace Fenvovia.Reporting
 
                 if (asset is RealAsset real)
                 {
-                    НедвижимоеИмущество realEState = property.Имущество as НедвижимоеИмущество;
-                    real.Address = realEState.МестонахождениеИмущества?.ДляПечати;
-                    real.Area = realEState.ПлощадьДляПечати;
-                    real.Description = realEState.НаименованиеНедвижимогоИмуществаСПояснением;
+                    НедвижимоеИмущество realEstate = property.Имущество as НедвижимоеИмущество;
+                    real.Address = realEstate.МестонахождениеИмущества?.ДляПечати;
+                    real.Area = realEstate.ПлощадьДляПечати;
+                    real.Description = realEstate.НаименованиеНедвижимогоИмуществаСПояснением;
                     real.Ground = property.ОснованиеПриобретенияИИсточникСредств;
                     real.Собственность = property;
                 }
