@@ -557,18 +557,18 @@ namespace Fenvovia.Reporting
         {
             var list = new List<DigitalCurrency>();
 
-            foreach (var dr in digCurCollection)
+            foreach (var currency in digCurCollection)
             {
-                var drr = new DigitalCurrency();
-                drr.CurrencyName = dr.НаименованиеЦифровойВалюты;
-                drr.PurchaseDate = dr.ДатаПриобретения;
-                drr.DisposeDate = dr.ДатаОтчуждения;
-                drr.TotallyAmount = dr.ОбщееКоличество;
-                drr.IdentityNumber = dr.ИдентификационныйНомер;
-                drr.TransactionDate = dr.ДатаТранзакции;
-                drr.ЦифроваяВалюта = dr;
+                var currencyItem = new DigitalCurrency();
+                currencyItem.CurrencyName = currency.НаименованиеЦифровойВалюты;
+                currencyItem.PurchaseDate = currency.ДатаПриобретения;
+                currencyItem.DisposeDate = currency.ДатаОтчуждения;
+                currencyItem.TotallyAmount = currency.ОбщееКоличество;
+                currencyItem.IdentityNumber = currency.ИдентификационныйНомер;
+                currencyItem.TransactionDate = currency.ДатаТранзакции;
+                currencyItem.ЦифроваяВалюта = currency;
 
-                list.Add(drr);
+                list.Add(currencyItem);
             }
 
             return list;
