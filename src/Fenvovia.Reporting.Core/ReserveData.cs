@@ -298,9 +298,9 @@ namespace Fenvovia.Reporting
         /// </summary>
         public class Relation
         {
-            public static string Serialize(SubmitDeclarationReasons заполняетсяНа, string детализацияИное)
+            public static string Serialize(SubmitDeclarationReasons основаниеПодачи, string детализацияИное)
             {
-                switch (заполняетсяНа)
+                switch (основаниеПодачи)
                 {
                     case SubmitDeclarationReasons.DeclarationCampaign:
                         return ConstDeclarationCampaign;
@@ -314,7 +314,7 @@ namespace Fenvovia.Reporting
                         else
                             return ConstOther;
                     default:
-                        throw new ArgumentException(string.Format("Неизвестное основание подачи справки: {0}", заполняетсяНа));
+                        throw new ArgumentException(string.Format("Неизвестное основание подачи справки: {0}", основаниеПодачи));
                 }
             }
         }
@@ -324,9 +324,9 @@ namespace Fenvovia.Reporting
         /// </summary>
         public class Sex
         {
-            public static string Serialize(string v)
+            public static string Serialize(string sex)
             {
-                switch (v)
+                switch (sex)
                 {
                     case "Мужской":
                         return "м";
