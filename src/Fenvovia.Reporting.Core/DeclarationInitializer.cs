@@ -77,7 +77,7 @@ namespace Fenvovia.Reporting
             _nextPage = 1;
             var assets = r.Asset ?? new List<Asset>();
 
-            Run(new FirstPageFactory(_pageSize, _padding, Barcode, _declarationControl), new FirtsPageDto
+            Run(new FirstPageFactory(_pageSize, _padding, Barcode, _declarationControl), new FirstPageDto
             {
                 Talker = r.Talker,
                 Relation = r.Relation,

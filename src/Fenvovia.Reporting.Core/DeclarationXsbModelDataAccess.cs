@@ -105,7 +105,7 @@ namespace Fenvovia.Reporting
             {
                 var finobl = new FinancialObligation();
                 finobl.Content = finOb.СодержаниеОбязательства;
-                finobl.CredirorOrDebtor = finOb.ВтораяСторонаОбязательстваДляПечати;
+                finobl.CreditorOrDebtor = finOb.ВтораяСторонаОбязательстваДляПечати;
                 finobl.Grounds = finOb.ОснованиеВозникновения;
                 finobl.Sum = (double)(finOb.СуммаОбязательства ?? 0);
                 finobl.Size = (double)(finOb.РазмерОбязательства ?? 0);
@@ -157,7 +157,7 @@ namespace Fenvovia.Reporting
                 var negPaper = new NegotiablePaper();
                 negPaper.Type = paper.ВидЦеннойБумагиДляПечати;
                 negPaper.NominalValue = (double?)paper.НоминальнаяВеличинаОбязательства;
-                negPaper.TotalAamount = (double?)paper.ОбщееКоличество;
+                negPaper.TotalAmount = (double?)paper.ОбщееКоличество;
                 negPaper.Issuer = paper.Эмитент;
                 negPaper.TotalCost = (double?)paper.ОбщаяСтоимость;
                 negPaper.ЦеннаяБумага = paper;

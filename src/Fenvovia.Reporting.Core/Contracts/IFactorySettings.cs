@@ -4,6 +4,6 @@ namespace Fenvovia.Reporting.Contracts
 
     public interface IFactorySettings
     {
-        IFormattedText CreateFormatedText(string text, double fontSize, BkBrush brush, IDrawingContext drawingContext);
+        IFormattedText CreateFormattedText(string text, double fontSize, BkBrush brush, IDrawingContext drawingContext);
     }
 }

@@ -60,7 +60,7 @@ namespace Fenvovia.Reporting.Factory
             tableElement.AddCell(1, 3, "4", BkTextAlignment.Center, BkFontWeight.Normal, rowSpan: false);
             tableElement.AddCell(1, 4, "5", BkTextAlignment.Center, BkFontWeight.Normal, rowSpan: false);
             tableElement.AddCell(1, 5, "6", BkTextAlignment.Center, BkFontWeight.Normal, rowSpan: false);
-            tableElement.MaxRowHeigth = 720.0 - (tableElement.Location.Y + tableElement.Height);
+            tableElement.MaxRowHeight = 720.0 - (tableElement.Location.Y + tableElement.Height);
             page.Elements.Add(tableElement);
             NoteElement item = new NoteElement(tableElement.Cells.FirstOrDefault(x => x.Row == 0 && x.Column == 2).Text, page, _drawingContext)
             {

@@ -51,7 +51,7 @@ namespace Fenvovia.Reporting.Factory
             tableElement.AddCell(1, 2, "3");
             tableElement.AddCell(1, 3, "4");
 
-            tableElement.MaxRowHeigth = 720 - (tableElement.Location.Y + tableElement.Height);
+            tableElement.MaxRowHeight = 720 - (tableElement.Location.Y + tableElement.Height);
             page.Elements.Add(tableElement);
 
             return page;

@@ -103,7 +103,7 @@ namespace Fenvovia.Reporting.Factory
             tableElement.AddCell(1, 3, "4");
             tableElement.AddCell(1, 4, "5");
 
-            tableElement.MaxRowHeigth = 720 - (tableElement.Location.Y + tableElement.Height + 31);
+            tableElement.MaxRowHeight = 720 - (tableElement.Location.Y + tableElement.Height + 31);
             tableElement.FirstDataRowNumber = 4;
 
             page.Elements.Add(tableElement);

@@ -62,7 +62,7 @@ namespace Fenvovia.Reporting.Factory
             tableElement.AddCell(1, 3, "4");
             tableElement.AddCell(1, 4, "5");
 
-            tableElement.MaxRowHeigth = 720 - (tableElement.Location.Y + tableElement.Height);
+            tableElement.MaxRowHeight = 720 - (tableElement.Location.Y + tableElement.Height);
             page.Elements.Add(tableElement);
 
             #region Notes

@@ -81,7 +81,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(1, 4, "5", BkTextAlignment.Center, BkFontWeight.Normal);
             table.AddCell(1, 5, "6", BkTextAlignment.Center, BkFontWeight.Normal);
 
-            table.MaxRowHeigth = 720 - (table.Location.Y + table.Height
+            table.MaxRowHeight = 720 - (table.Location.Y + table.Height
                 + 38 + 78 + 50);
 
             page.Elements.Add(table);
@@ -168,7 +168,7 @@ namespace Fenvovia.Reporting.Factory
 
             table.AddCell(row, 0, index.ToString(), BkTextAlignment.Center, BkFontWeight.Bold);
             table.AddCell(row, 1, obligation.Content, BkTextAlignment.Left, BkFontWeight.Bold);
-            table.AddCell(row, 2, obligation.CredirorOrDebtor, BkTextAlignment.Left, BkFontWeight.Bold);
+            table.AddCell(row, 2, obligation.CreditorOrDebtor, BkTextAlignment.Left, BkFontWeight.Bold);
             table.AddCell(row, 3, obligation.Grounds, BkTextAlignment.Left, BkFontWeight.Bold);
             table.AddCell(row, 4, string.Format("{0} /\n{1}",
                 obligation.Sum.ToString("### ### ### ##0.00"), 

@@ -14,7 +14,7 @@ using Fenvovia.Reporting.ReportModel;
 namespace Fenvovia.Reporting.Factory
 {
     [Serializable]
-    public class FirstPageFactory : PageFactoryGeneric<FirtsPageDto>
+    public class FirstPageFactory : PageFactoryGeneric<FirstPageDto>
     {
         private TextElement addressee;
 

@@ -125,7 +125,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(1, 2, "3", BkTextAlignment.Center, BkFontWeight.Normal);
             table.AddCell(1, 3, "4", BkTextAlignment.Center, BkFontWeight.Normal);
 
-            table.MaxRowHeigth = 720 - (table.Location.Y + table.Height) - (20 + _confirmation.Height + _signatureBox.Height + _receiverSignature.Height + 40);
+            table.MaxRowHeight = 720 - (table.Location.Y + table.Height) - (20 + _confirmation.Height + _signatureBox.Height + _receiverSignature.Height + 40);
             table.FirstDataRowNumber = 4;
 
             page.Elements.Add(table);

@@ -71,7 +71,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(1, 1, "2", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
             table.AddCell(1, 2, "3", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
             table.AddCell(1, 3, "4", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
-            table.MaxRowHeigth = 720 - (table.Location.Y + table.Height + 31);
+            table.MaxRowHeight = 720 - (table.Location.Y + table.Height + 31);
             table.FirstDataRowNumber = 4;
             page.Elements.Add(table);
 

@@ -77,7 +77,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(1, 3, "4", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
             table.AddCell(1, 4, "5", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
             table.AddCell(1, 5, "6", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
-            table.MaxRowHeigth = 720 - (table.Location.Y + table.Height);
+            table.MaxRowHeight = 720 - (table.Location.Y + table.Height);
             page.Elements.Add(table);
 
             var note = new NoteElement(table.Cells.FirstOrDefault(x => x.Row == 0 && x.Column == 1).Text, page, _drawingContext);
@@ -129,7 +129,7 @@ namespace Fenvovia.Reporting.Factory
                     page = InitNewPage(true, ++_currentPageNumber);
                     page.BottomBoundOfData = page.BottomBoundOfData - _total.Height - _totalValue.Height - 15;
                     table = page.Elements.OfType<TableElement>().ToList()[0];
-                    table.MaxRowHeigth = table.MaxRowHeigth - _total.Height - _totalValue.Height - 15;
+                    table.MaxRowHeight = table.MaxRowHeight - _total.Height - _totalValue.Height - 15;
                     var list = new List<NegotiablePaper>();
                     list.Add(PageData.NegotiablePaper[PageData.NegotiablePaper.Count - 1]);
                     AddContentToTable(list, ref page);
@@ -164,7 +164,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(row, 1, paper.Type, BkTextAlignment.Left, BkFontWeight.Bold);
             table.AddCell(row, 2, paper.Issuer, BkTextAlignment.Left, BkFontWeight.Bold);
             table.AddCell(row, 3, paper.NominalValue != null ? paper.NominalValue.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
-            table.AddCell(row, 4, paper.TotalAamount != null ? paper.TotalAamount.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
+            table.AddCell(row, 4, paper.TotalAmount != null ? paper.TotalAmount.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
             table.AddCell(row, 5, paper.TotalCost != null ? paper.TotalCost.Value.FormatRU() : string.Empty, BkTextAlignment.Right, BkFontWeight.Bold);
         }
     }

@@ -183,7 +183,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
 
                     if (!Barcode.IsInSizeBottomQRCodes(string.Format("{0}</{1}>", _xml, Description), page.PartNumber, PageData.PrintingTime))
                     {
-                        if (table.GetRowHeight(table.RowCount) > table.MaxRowHeigth || (i == start && table.RowCount <= table.FirstDataRowNumber))
+                        if (table.GetRowHeight(table.RowCount) > table.MaxRowHeight || (i == start && table.RowCount <= table.FirstDataRowNumber))
                         {
                             throw new DeclarationPrintingException(string.Format("Длина нижеуказанной строки выходит за пределы допустимого диапазона. Рекомендуем использовать общепринятые сокращения, чтобы сократить длину строки. <br /> Раздел {0}, Строка {1}", ActualPartNumber, string.Join(" ", table.GetRow(table.RowCount).Select(c => c.Text.Text).Where(s => !string.IsNullOrEmpty(s)).ToArray())), null, content[i]);
                         }
@@ -201,7 +201,7 @@ public abstract class PageFactoryGeneric<T> : PageFactoryBase where T : DtoBase
 
                     if ((table.Location.Y + table.Height) >= page.BottomBoundOfData)
                     {
-                        if (table.GetRowHeight(table.RowCount) > table.MaxRowHeigth)
+                        if (table.GetRowHeight(table.RowCount) > table.MaxRowHeight)
                         {
                             throw new DeclarationPrintingException(string.Format("Длина нижеуказанной строки выходит за пределы допустимого диапазона. Рекомендуем использовать общепринятые сокращения, чтобы сократить длину строки. <br /> Раздел {0}, Строка {1}", ActualPartNumber, string.Join(" ", table.GetRow(table.RowCount).Select(c => c.Text.Text).Where(s => !string.IsNullOrEmpty(s)).ToArray())), null, content[i]);
                         }

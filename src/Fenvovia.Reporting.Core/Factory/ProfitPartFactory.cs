@@ -64,7 +64,7 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
         table.AddCell(1, 0, "1", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
         table.AddCell(1, 1, "2", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
         table.AddCell(1, 2, "3", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
-        table.MaxRowHeigth = 720.0 - (table.Location.Y + table.Height + 31.0);
+        table.MaxRowHeight = 720.0 - (table.Location.Y + table.Height + 31.0);
         if (pageNumber > 1)
         {
             table.FirstDataRowNumber = 4;

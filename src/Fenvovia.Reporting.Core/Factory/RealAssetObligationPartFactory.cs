@@ -95,7 +95,7 @@ namespace Fenvovia.Reporting.Factory
             currentTable.AddCell(1, 4, "5", BkTextAlignment.Center, BkFontWeight.Normal);
             currentTable.AddCell(1, 5, "6", BkTextAlignment.Center, BkFontWeight.Normal);
 
-            currentTable.MaxRowHeigth = 720 - (currentTable.Location.Y + currentTable.Height);
+            currentTable.MaxRowHeight = 720 - (currentTable.Location.Y + currentTable.Height);
             basePage.Elements.Add(currentTable);
 
             var noteElement1 = new NoteElement(header, basePage, _drawingContext);

@@ -107,7 +107,7 @@ namespace Fenvovia.Reporting.Factory
             currentTable.AddCell(1, 4, "5", BkTextAlignment.Center, BkFontWeight.Normal);
             currentTable.AddCell(1, 5, "6", BkTextAlignment.Center, BkFontWeight.Normal);
 
-            currentTable.MaxRowHeigth = 720 - (currentTable.Location.Y + currentTable.Height + 50);
+            currentTable.MaxRowHeight = 720 - (currentTable.Location.Y + currentTable.Height + 50);
             currentTable.FirstDataRowNumber = 4;
 
             basePage.Elements.Add(currentTable);

@@ -45,7 +45,7 @@ namespace Fenvovia.Reporting.Factory
             table.AddCell(1, 2, "3", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
             table.AddCell(1, 3, "4", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
             table.AddCell(1, 4, "5", BkTextAlignment.Center, BkFontWeight.Normal, false, false);
-            table.MaxRowHeigth = (720 - (table.Location.Y + table.Height));
+            table.MaxRowHeight = (720 - (table.Location.Y + table.Height));
             result.Elements.Add(table);
 
             var noteItem = new NoteElement(table.Cells.FirstOrDefault(x => x.Column == 1).Text, result, _drawingContext);

@@ -17,7 +17,7 @@ namespace Fenvovia.Reporting.PageModel
         {
             get
             {
-                if (Height > Table.MaxRowHeigth) return MinFontSize;
+                if (Height > Table.MaxRowHeight) return MinFontSize;
                 return MaxFontSize;
             }
         }

@@ -21,7 +21,7 @@ namespace Fenvovia.Reporting.PageModel
             get { return Columns.Count; }
         }
 
-        public double MaxRowHeigth { get; set; }
+        public double MaxRowHeight { get; set; }
 
         public int FirstDataRowNumber { get; set; }
 
@@ -83,7 +83,7 @@ namespace Fenvovia.Reporting.PageModel
             cell.Text.Location = new BkPoint(cell.Location.X + cell.Width / 2.0 - cell.Text.TextWidth / 2.0, cell.Location.Y + 3.0);
             cell.Text.TextAlignment = BkTextAlignment.Center;
             Cells.Add(cell);
-            MaxRowHeigth = 720.0 - (Location.Y + Height);
+            MaxRowHeight = 720.0 - (Location.Y + Height);
         }
 
         private TableCell CreateCell(int row, int column, string text)

@@ -7,7 +7,7 @@ namespace Fenvovia.Reporting.ReportModel
     {
         public string Content { get; set; }
 
-        public string CredirorOrDebtor { get; set; }
+        public string CreditorOrDebtor { get; set; }
 
         public string Grounds { get; set; }
 

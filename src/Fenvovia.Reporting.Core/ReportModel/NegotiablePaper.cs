@@ -9,7 +9,7 @@ namespace Fenvovia.Reporting.ReportModel
 
         public double? NominalValue { get; set; }
 
-        public double? TotalAamount { get; set; }
+        public double? TotalAmount { get; set; }
 
         public string Issuer { get; set; }
 

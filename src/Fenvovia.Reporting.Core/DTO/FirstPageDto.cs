@@ -4,7 +4,7 @@ namespace Fenvovia.Reporting.DTO
     using System;
 
     [Serializable]
-    public class FirtsPageDto : DtoBase
+    public class FirstPageDto : DtoBase
     {
         /// <summary>Заявитель.</summary>
         public Person Talker { get; set; }
