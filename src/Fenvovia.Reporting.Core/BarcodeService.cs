@@ -35,9 +35,9 @@ namespace Fenvovia.Reporting
             ushort totalPagesCount, DateTime printingTime)
         {
             var info = new QrCodeInfo(xml, partNumber, pageNumberAtPart, pagesCountAtPart, totalPagesCount,
-                string.IsNullOrEmpty(this._declaration.Talker.Identity.FullNumber)
+                string.IsNullOrEmpty(this._declaration.Declarant.Identity.FullNumber)
                     ? "0000000000"
-                    : this._declaration.Talker.Identity.FullNumber,
+                    : this._declaration.Declarant.Identity.FullNumber,
                 this._declaration.Ownership != Fenvovia.Reporting.ReportModel.Ownership.Self
                     ? this._declaration.Relation.Identity.FullNumber
                     : string.Empty, this._declaration.IsUpdating, printingTime);
@@ -165,16 +165,16 @@ namespace Fenvovia.Reporting
                 scope = DocScope.ForOthers;
             }
 
-            var spravka4Ean = new Spravka4Ean13(this._declaration.Talker.Name.LastName, this._declaration.Talker.Name.FirstName,
-                this._declaration.Talker.Name.PatronymicIsEmpty ? "-" : this._declaration.Talker.Name.Patronymic,
-                this._declaration.Talker.BirthDay == DateTime.MinValue
+            var spravka4Ean = new Spravka4Ean13(this._declaration.Declarant.Name.LastName, this._declaration.Declarant.Name.FirstName,
+                this._declaration.Declarant.Name.PatronymicIsEmpty ? "-" : this._declaration.Declarant.Name.Patronymic,
+                this._declaration.Declarant.BirthDay == DateTime.MinValue
                     ? new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day)
-                    : this._declaration.Talker.BirthDay,
+                    : this._declaration.Declarant.BirthDay,
                 99,
                 new SpravkaTypeComplex(destination, type, scope), false, this._declaration.TimeStamp,
-                string.IsNullOrEmpty(this._declaration.Talker.Identity.FullNumber)
+                string.IsNullOrEmpty(this._declaration.Declarant.Identity.FullNumber)
                     ? "0000000000"
-                    : this._declaration.Talker.Identity.FullNumber,
+                    : this._declaration.Declarant.Identity.FullNumber,
                 (byte)partNumber, pageNumberAtPart,
                 printingTime, isLastPageAtPart);
 

@@ -79,7 +79,7 @@ namespace Fenvovia.Reporting
 
             Run(new FirstPageFactory(_pageSize, _padding, Barcode, _declarationControl), new FirstPageDto
             {
-                Talker = r.Talker,
+                Declarant = r.Declarant,
                 Relation = r.Relation,
                 Addressee = r.Addressee,
                 ReportingPeriod = r.ReportingPeriod,
@@ -138,15 +138,15 @@ namespace Fenvovia.Reporting
 
         private static ReserveData CreateReserveData(Report r)
         {
-            var talker = r.Talker;
+            var declarant = r.Declarant;
             var relation = r.Ownership != Ownership.Self ? r.Relation : null;
             return new ReserveData
             {
                 ТипСправки = r.IsUpdating ? SpravkaType.Уточняющая : SpravkaType.Основная,
-                Фио = talker.Name.FullName,
-                ДатаРождения = talker.BirthDay,
-                УдостоверениеЛичностиСерияНомер = talker.Identity.FullNumber,
-                УдостоверениеЛичностиДатаВыдачи = talker.Identity.IssueDate,
+                Фио = declarant.Name.FullName,
+                ДатаРождения = declarant.BirthDay,
+                УдостоверениеЛичностиСерияНомер = declarant.Identity.FullNumber,
+                УдостоверениеЛичностиДатаВыдачи = declarant.Identity.IssueDate,
                 ОтчетныйПериодНачало = r.ReportingPeriod.Begin,
                 ДатаОтчета = r.ReportDate,
                 ЗаполняетсяНа = r.Ownership,
@@ -154,15 +154,15 @@ namespace Fenvovia.Reporting
                 РодственникДатаРождения = relation?.BirthDay ?? default,
                 РодственникПол = SerializeSex(relation?.ReserveDataSex),
                 РодственникСнилс = relation?.ReserveDataSnils,
-                РегистрацияАдрес = talker.ReserveDataAddress,
-                ЗанятостьНазваниеОрганизации = talker.Workplace,
-                ЗанятостьДолжность = talker.Occupation,
+                РегистрацияАдрес = declarant.ReserveDataAddress,
+                ЗанятостьНазваниеОрганизации = declarant.Workplace,
+                ЗанятостьДолжность = declarant.Occupation,
                 ДатаПодписи = r.SignDate,
                 КоличествоЛистовПриложения = r.SheetOfAppendixCount ?? 0,
                 НаименованиеКадровогоПодразделения = r.Addressee,
                 ОснованиеПодачиСправки = ReserveData.Relation.Serialize(r.Reason, r.ReasonOther),
-                Пол = SerializeSex(talker.ReserveDataSex),
-                Снилс = talker.ReserveDataSnils
+                Пол = SerializeSex(declarant.ReserveDataSex),
+                Снилс = declarant.ReserveDataSnils
             };
         }
 

@@ -53,7 +53,7 @@ namespace Fenvovia.Reporting
 
             report.Ownership = GetOwnership(titleSheet.ЗаполняетсяНа, declarantSex);
 
-            report.Talker = LoadPerson(Ownership.Self);
+            report.Declarant = LoadPerson(Ownership.Self);
 
             if (report.Ownership != Ownership.Self)
             {

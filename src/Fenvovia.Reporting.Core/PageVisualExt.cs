@@ -200,7 +200,7 @@ namespace Fenvovia.Reporting
             textElement.Draw();
 
 
-            text = $"{owner.Declaration.Talker.Name.LastName} {owner.Declaration.Talker.Name.FirstName} {owner.Declaration.Talker.Name.Patronymic}";
+            text = $"{owner.Declaration.Declarant.Name.LastName} {owner.Declaration.Declarant.Name.FirstName} {owner.Declaration.Declarant.Name.Patronymic}";
             var nameElement = new TextElement(string.Empty, text, string.Empty, dc);
             nameElement.Brush = NameBrush;
             nameElement.FontSize = maxFontSize;
@@ -210,15 +210,15 @@ namespace Fenvovia.Reporting
                 : new BkPoint(signRect.Right - nameElement.TextWidth - 10, signRect.Bottom - nameElement.Height - 4);
             if (nameElement.TextWidth > signRect.Width && !isLastPage)
             {
-                var talkerName = owner.Declaration.Talker.Name;
-                if (!talkerName.PatronymicIsEmpty)
+                var declarantName = owner.Declaration.Declarant.Name;
+                if (!declarantName.PatronymicIsEmpty)
                 {
                     nameElement.Text =
-                        $"{talkerName.LastName} {talkerName.FirstName[0]}.{talkerName.Patronymic[0]}.";
+                        $"{declarantName.LastName} {declarantName.FirstName[0]}.{declarantName.Patronymic[0]}.";
                 }
                 else
                 {
-                    nameElement.Text = $"{talkerName.LastName} {talkerName.FirstName[0]}.";
+                    nameElement.Text = $"{declarantName.LastName} {declarantName.FirstName[0]}.";
                 }
 
                 nameElement.Location = new BkPoint(signRect.Left + signRect.Width / 2 - nameElement.TextWidth / 2,

@@ -22,7 +22,7 @@ namespace Fenvovia.Reporting.Tests
             var actual = new Report();
             actual.LoadFromXml(xml);
 
-            Assert.Equal("Петров Иван Сергеевич", actual.Talker.Name.FullName);
+            Assert.Equal("Петров Иван Сергеевич", actual.Declarant.Name.FullName);
             Assert.Equal(XDocument.Parse(xml).ToString(), XDocument.Parse(actual.Xml.OuterXml).ToString());
             actual.Xml = null;
             Assert.Equal(JsonSerializer.Serialize(expected), JsonSerializer.Serialize(actual));
@@ -41,7 +41,7 @@ namespace Fenvovia.Reporting.Tests
             var report = Load(справка);
 
             Assert.Equal(expected, report.Ownership);
-            Assert.Equal("Иван", report.Talker.Name.FirstName);
+            Assert.Equal("Иван", report.Declarant.Name.FirstName);
             Assert.Equal(expected == Ownership.Self ? null : справка.ТитульныйЛист.ЛичныеДанные.ДокументУдостоверяющийЛичность.Имя, report.Relation?.Name.FirstName);
         }
 
@@ -61,13 +61,13 @@ namespace Fenvovia.Reporting.Tests
             (doc.Тип, doc.Имя, doc.Фамилия, doc.Пол, doc.ДатаРождения) = (kind, id.Имя, id.Фамилия, id.Пол, id.ДатаРождения);
             (doc.Серия, doc.Номер, doc.ДатаВыдачи, doc.ОрганВыдавшийДокумент, doc.ОтчествоОтсутствует) = (id.Серия, id.Номер, id.ДатаВыдачи, id.ОрганВыдавшийДокумент, true);
 
-            var talker = Load(справка).Talker;
+            var declarant = Load(справка).Declarant;
 
-            Assert.Equal(expected, talker.Identity.Type);
-            Assert.Equal(printed, talker.Identity.ToString());
-            Assert.Equal("4510123456", talker.Identity.FullNumber);
-            Assert.True(talker.Name.PatronymicIsEmpty);
-            Assert.Equal("Петров Иван", talker.Name.FullName);
+            Assert.Equal(expected, declarant.Identity.Type);
+            Assert.Equal(printed, declarant.Identity.ToString());
+            Assert.Equal("4510123456", declarant.Identity.FullNumber);
+            Assert.True(declarant.Name.PatronymicIsEmpty);
+            Assert.Equal("Петров Иван", declarant.Name.FullName);
         }
 
         [Fact]

@@ -7,7 +7,7 @@ namespace Fenvovia.Reporting.DTO
     public class FirstPageDto : DtoBase
     {
         /// <summary>Заявитель.</summary>
-        public Person Talker { get; set; }
+        public Person Declarant { get; set; }
         /// <summary>Часть документа подлежащего обязательному обнародованию.</summary>
         public Person Relation { get; set; }
         /// <summary>Адресат (наименование).</summary>

@@ -42,10 +42,10 @@ namespace Fenvovia.Reporting.Factory
 
             _loc = new BkPoint(Padding.Left, header.Location.Y + header.Height + 14);
 
-            var textBlock = PageData.Talker.Name.FullName;
-            textBlock += ", " + PageData.Talker.BirthDay.ToString("dd.MM.yyyy г.р.");
-            textBlock += ", " + PageData.Talker.Identity;
-            textBlock += GetSnils(PageData.Talker.ReserveDataSnils);
+            var textBlock = PageData.Declarant.Name.FullName;
+            textBlock += ", " + PageData.Declarant.BirthDay.ToString("dd.MM.yyyy г.р.");
+            textBlock += ", " + PageData.Declarant.Identity;
+            textBlock += GetSnils(PageData.Declarant.ReserveDataSnils);
 
             var el = new TextElement(
                 "Я,",
@@ -62,7 +62,7 @@ namespace Fenvovia.Reporting.Factory
             {
                 new FormattedTextSettings(
                     0,
-                    PageData.Talker.Name.FullName.Length,
+                    PageData.Declarant.Name.FullName.Length,
                     BkFontWeight.Bold,
                     14)
             };
@@ -71,11 +71,11 @@ namespace Fenvovia.Reporting.Factory
 
             _loc.Offset(0, el.Height + 5);
 
-            if (PageData.Talker.Workplace != string.Empty)
+            if (PageData.Declarant.Workplace != string.Empty)
             {
                 el = new TextElement(
                     string.Empty,
-                    $"{PageData.Talker.Workplace}{(PageData.Talker.Workplace != string.Empty ? "," : string.Empty)}", "",
+                    $"{PageData.Declarant.Workplace}{(PageData.Declarant.Workplace != string.Empty ? "," : string.Empty)}", "",
                     _drawingContext)
                 {
                     FontSize = fontSize,
@@ -92,7 +92,7 @@ namespace Fenvovia.Reporting.Factory
 
             el = new TextElement(
                 string.Empty,
-                $"{PageData.Talker.Occupation}{(PageData.Reason == SubmitDeclarationReasons.Candidate ? ";" : ",")}", PageData.Reason == SubmitDeclarationReasons.Candidate ? string.Empty : 
+                $"{PageData.Declarant.Occupation}{(PageData.Reason == SubmitDeclarationReasons.Candidate ? ";" : ",")}", PageData.Reason == SubmitDeclarationReasons.Candidate ? string.Empty : 
                     "(место работы (службы), занимаемая (замещаемая) должность; в случае отсутствия места работы (службы) - род занятий;\nдолжность, на замещение которой претендует гражданин (если применимо))",
                 _drawingContext)
             {
@@ -111,7 +111,7 @@ namespace Fenvovia.Reporting.Factory
             {
                 el = new TextElement(
                     string.Empty,
-                    $"{PageData.Talker.Pretendent},", "(место работы (службы), занимаемая (замещаемая) должность; в случае отсутствия места работы (службы) - род занятий;\nдолжность, на замещение которой претендует гражданин (если применимо))",
+                    $"{PageData.Declarant.Pretendent},", "(место работы (службы), занимаемая (замещаемая) должность; в случае отсутствия места работы (службы) - род занятий;\nдолжность, на замещение которой претендует гражданин (если применимо))",
                     _drawingContext)
                 {
                     NeedSeparator = true,
@@ -127,7 +127,7 @@ namespace Fenvovia.Reporting.Factory
             }
 
             el = new TextElement(
-                string.Empty, $"зарегистрированный по адресу: {PageData.Talker.Address}", "(адрес места регистрации)",
+                string.Empty, $"зарегистрированный по адресу: {PageData.Declarant.Address}", "(адрес места регистрации)",
                 _drawingContext)
             {
                 FontSize = fontSize,
@@ -135,7 +135,7 @@ namespace Fenvovia.Reporting.Factory
                 Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2),
                 NeedSeparator = true,
                 FontWeight = BkFontWeight.Bold,
-                FormattedTextSettings = (PageData.Talker.Address.Length > 0) 
+                FormattedTextSettings = (PageData.Declarant.Address.Length > 0) 
                     ? 
                     new FormattedTextSettings []{
                         new FormattedTextSettings(
@@ -145,7 +145,7 @@ namespace Fenvovia.Reporting.Factory
                         fontSize),
                     new FormattedTextSettings(
                         28,
-                        PageData.Talker.Address.Length,
+                        PageData.Declarant.Address.Length,
                         BkFontWeight.Bold,
                         fontSize)
                     }
@@ -405,7 +405,7 @@ namespace Fenvovia.Reporting.Factory
 
             el = new TextElement(
                 string.Empty,
-                $"{(PageData.Ownership != Ownership.Declarant ? PageData.Relation.Name.FullName : PageData.Talker.Name.FullName)}",
+                $"{(PageData.Ownership != Ownership.Declarant ? PageData.Relation.Name.FullName : PageData.Declarant.Name.FullName)}",
                 "(фамилия, имя, отчество)",
                 _drawingContext)
             {

@@ -35,7 +35,7 @@ namespace Fenvovia.Reporting.ReportModel
 
         public Ownership Ownership { get; set; }
 
-        public Person Talker { get; set; }
+        public Person Declarant { get; set; }
 
         public Person Relation { get; set; }
 
