@@ -167,7 +167,7 @@ namespace Fenvovia.Reporting
 
             var text = owner.Declaration.IsUpdating
                 ? "Уточняющая справка"
-                : owner.Declaration.Ownership != Fenvovia.Reporting.ReportModel.Ownership.Original
+                : owner.Declaration.Ownership != Fenvovia.Reporting.ReportModel.Ownership.Self
                     ? "Справка"
                     : string.Empty;
 

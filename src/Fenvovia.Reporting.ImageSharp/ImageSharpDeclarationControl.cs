@@ -99,7 +99,7 @@ namespace Fenvovia.Reporting
             PrintAddress = printAddress;
             ProgramVersion = programVersion;
             DeclarationControlCreationDateTime = DateTime.Now;
-            OutputFileFormat = OutputFormat.Image;
+            OutputFileFormat = OutputFormat.Png;
         }
 
 #region IDeclarationControl Members
@@ -485,7 +485,7 @@ namespace Fenvovia.Reporting
 
         public string GetFilePreview(int index)
         {
-            var extension = OutputFileFormat == OutputFormat.Image ? "png" : "tiff";
+            var extension = OutputFileFormat == OutputFormat.Png ? "png" : "tiff";
             return Path.Combine(GetFolderPreview(), (index.ToString("D5") + "." + extension));
         }
 

@@ -3,7 +3,6 @@ namespace Fenvovia.Reporting.Contracts
     public enum OutputFormat
     {
         Png,
-        Image = Png,
         Tiff
     }
 }

@@ -175,7 +175,7 @@ namespace Fenvovia.Reporting.Factory
             
             FormattedTextSettings ownershipUnderline = default(FormattedTextSettings);
 
-            if (PageData.Ownership == Ownership.Declarant)
+            if (PageData.Ownership == Ownership.Self)
             {
                 ownershipUnderline = new FormattedTextSettings(
                         37,
@@ -239,7 +239,7 @@ namespace Fenvovia.Reporting.Factory
 
             string textBlock1 = string.Empty;
 
-            if (PageData.Ownership != Ownership.Declarant)
+            if (PageData.Ownership != Ownership.Self)
             {
                 textBlock1 = PageData.Relation.Name.FullName;
                 textBlock1 += ", " + PageData.Relation.BirthDay.ToString("dd.MM.yyyy г.р.");
@@ -258,7 +258,7 @@ namespace Fenvovia.Reporting.Factory
             el.FontWeight = BkFontWeight.Bold;
             el.Location = _loc;
 
-            if (PageData.Ownership != Ownership.Declarant && PageData.Relation != null)
+            if (PageData.Ownership != Ownership.Self && PageData.Relation != null)
             {
                 el.FormattedTextSettings = new FormattedTextSettings[]
                 {
@@ -276,7 +276,7 @@ namespace Fenvovia.Reporting.Factory
 
             el = new TextElement(
                 string.Empty,
-                 PageData.Ownership == Ownership.Declarant ? string.Empty : PageData.Relation.Address,
+                 PageData.Ownership == Ownership.Self ? string.Empty : PageData.Relation.Address,
                 "(адрес места регистрации)",
                 _drawingContext);
             el.FontSize = fontSize;
@@ -291,7 +291,7 @@ namespace Fenvovia.Reporting.Factory
 
             el = new TextElement(
                 string.Empty,
-                 PageData.Ownership == Ownership.Declarant ? string.Empty : PageData.Relation.Workplace,
+                 PageData.Ownership == Ownership.Self ? string.Empty : PageData.Relation.Workplace,
                  string.Empty,
                 _drawingContext)
             {
@@ -308,7 +308,7 @@ namespace Fenvovia.Reporting.Factory
 
             el = new TextElement(
                 string.Empty,
-                 PageData.Ownership == Ownership.Declarant ? string.Empty : PageData.Relation.Occupation,
+                 PageData.Ownership == Ownership.Self ? string.Empty : PageData.Relation.Occupation,
                 "(основное место работы (службы), занимаемая (замещаемая) должность; в случае отсутствия места работы (службы) - род занятий)",
                 _drawingContext)
             {
@@ -405,7 +405,7 @@ namespace Fenvovia.Reporting.Factory
 
             el = new TextElement(
                 string.Empty,
-                $"{(PageData.Ownership != Ownership.Declarant ? PageData.Relation.Name.FullName : PageData.Declarant.Name.FullName)}",
+                $"{(PageData.Ownership != Ownership.Self ? PageData.Relation.Name.FullName : PageData.Declarant.Name.FullName)}",
                 "(фамилия, имя, отчество)",
                 _drawingContext)
             {

@@ -6,8 +6,6 @@ namespace Fenvovia.Reporting.ReportModel
         Self = 0,
         Wife,
         Husband,
-        Child,
-        Declarant = Self,
-        Original = Self
+        Child
     }
 }
