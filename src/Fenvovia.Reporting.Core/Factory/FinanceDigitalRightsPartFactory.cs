@@ -35,7 +35,7 @@ namespace Fenvovia.Reporting.Factory
 
         protected override bool NeedPrintEmptyRow => true;
         #endregion Свойства
-        #region Метолы
+        #region Методы
         protected override IPage InitNewPage(bool isNextPage, int pageNumber)
         {
             IPage page = base.InitNewPage(isNextPage, pageNumber);
@@ -120,6 +120,6 @@ namespace Fenvovia.Reporting.Factory
                 OnPageCreated(page, this._xml);
             }
         }
-        #endregion Метолы
+        #endregion Методы
     }
 }
