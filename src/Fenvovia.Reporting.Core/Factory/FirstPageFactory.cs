@@ -237,19 +237,19 @@ namespace Fenvovia.Reporting.Factory
 
             _loc.Offset(0, el.Height);
 
-            string textBlock1 = string.Empty;
+            string relationTextBlock = string.Empty;
 
             if (PageData.Ownership != Ownership.Self)
             {
-                textBlock1 = PageData.Relation.Name.FullName;
-                textBlock1 += ", " + PageData.Relation.BirthDay.ToString("dd.MM.yyyy г.р.");
-                textBlock1 += ", " + PageData.Relation.Identity;
-                textBlock1 += GetSnils(PageData.Relation.ReserveDataSnils);
+                relationTextBlock = PageData.Relation.Name.FullName;
+                relationTextBlock += ", " + PageData.Relation.BirthDay.ToString("dd.MM.yyyy г.р.");
+                relationTextBlock += ", " + PageData.Relation.Identity;
+                relationTextBlock += GetSnils(PageData.Relation.ReserveDataSnils);
             }
 
             el = new TextElement(
                 string.Empty,
-                textBlock1, "(фамилия, имя, отчество (при наличии) в именительном падеже, дата рождения, серия и номер паспорта или свидетельства о рождении (для несовершеннолетнего ребенка, не имеющего паспорта), дата выдачи и орган, выдавший документ, страховой номер индивидуального лицевого счета (при наличии)",
+                relationTextBlock, "(фамилия, имя, отчество (при наличии) в именительном падеже, дата рождения, серия и номер паспорта или свидетельства о рождении (для несовершеннолетнего ребенка, не имеющего паспорта), дата выдачи и орган, выдавший документ, страховой номер индивидуального лицевого счета (при наличии)",
                 _drawingContext);
 
             el.FontSize = fontSize;
