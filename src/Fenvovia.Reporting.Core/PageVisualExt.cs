@@ -279,13 +279,11 @@ namespace Fenvovia.Reporting
                     {
                         if (owner.Declaration.SheetOfAppendixCount.Value > 0)
                         {
-                            var prefx = string.Empty;
+                            var format = "Приложение на {0} лист{1}";
+                            var sheetCount = owner.Declaration.SheetOfAppendixCount.HasValue ? owner.Declaration.SheetOfAppendixCount.Value.ToString() : "___";
+                            var suffix = owner.Declaration.SheetOfAppendixCount.HasValue && (owner.Declaration.SheetOfAppendixCount.Value % 100 == 11 || owner.Declaration.SheetOfAppendixCount.Value % 10 != 1) ? "ах" : "е";
                             
-                            var sz = "Приложение на {0} лист{1}";
-                            var valueS = owner.Declaration.SheetOfAppendixCount.HasValue ? owner.Declaration.SheetOfAppendixCount.Value.ToString() : "___";
-                            var suffixLa = owner.Declaration.SheetOfAppendixCount.HasValue && (owner.Declaration.SheetOfAppendixCount.Value % 100 == 11 || owner.Declaration.SheetOfAppendixCount.Value % 10 != 1) ? "ах" : "е";
-                            
-                            appendixElement = new TextElement(prefx, string.Format(sz, valueS, suffixLa), string.Empty, dc);
+                            appendixElement = new TextElement(string.Empty, string.Format(format, sheetCount, suffix), string.Empty, dc);
                             appendixElement.Location = new BkPoint(signCenterLeft, verElement.Location.Y + verElement.Height);
                             appendixElement.Width = 160;
                             appendixElement.FontWeight = BkFontWeight.Normal;
