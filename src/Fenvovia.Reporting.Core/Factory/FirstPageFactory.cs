@@ -38,9 +38,9 @@ namespace Fenvovia.Reporting.Factory
 
         private void CreatePageElements(double fontSize)
         {
-            BkPoint _loc;
+            BkPoint location;
 
-            _loc = new BkPoint(Padding.Left, header.Location.Y + header.Height + 14);
+            location = new BkPoint(Padding.Left, header.Location.Y + header.Height + 14);
 
             var textBlock = PageData.Declarant.Name.FullName;
             textBlock += ", " + PageData.Declarant.BirthDay.ToString("dd.MM.yyyy г.р.");
@@ -53,7 +53,7 @@ namespace Fenvovia.Reporting.Factory
                 _drawingContext)
             {
                 FontSize = fontSize,
-                Location = _loc,
+                Location = location,
                 FontWeight = BkFontWeight.Bold,
                 Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2)
             };
@@ -69,7 +69,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height + 5);
+            location.Offset(0, el.Height + 5);
 
             if (PageData.Declarant.Workplace != string.Empty)
             {
@@ -80,14 +80,14 @@ namespace Fenvovia.Reporting.Factory
                 {
                     FontSize = fontSize,
                     NeedSeparator = true,
-                    Location = _loc,
+                    Location = location,
                     Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2),
                     FontWeight = BkFontWeight.Bold
                 };
 
                 elements.Add(el);
 
-                _loc.Offset(0, el.Height);
+                location.Offset(0, el.Height);
             }
 
             el = new TextElement(
@@ -97,7 +97,7 @@ namespace Fenvovia.Reporting.Factory
                 _drawingContext)
             {
                 NeedSeparator = true,
-                Location = _loc,
+                Location = location,
                 Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2),
                 FontWeight = BkFontWeight.Bold,
                 FontSize = fontSize
@@ -105,7 +105,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height + (PageData.Reason == SubmitDeclarationReasons.Candidate ? 0 : 5));
+            location.Offset(0, el.Height + (PageData.Reason == SubmitDeclarationReasons.Candidate ? 0 : 5));
 
             if (PageData.Reason == SubmitDeclarationReasons.Candidate)
             {
@@ -115,7 +115,7 @@ namespace Fenvovia.Reporting.Factory
                     _drawingContext)
                 {
                     NeedSeparator = true,
-                    Location = _loc,
+                    Location = location,
                     Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2),
                     FontWeight = BkFontWeight.Bold,
                     FontSize = fontSize
@@ -123,7 +123,7 @@ namespace Fenvovia.Reporting.Factory
 
                 elements.Add(el);
 
-                _loc.Offset(0, el.Height + 5);
+                location.Offset(0, el.Height + 5);
             }
 
             el = new TextElement(
@@ -131,7 +131,7 @@ namespace Fenvovia.Reporting.Factory
                 _drawingContext)
             {
                 FontSize = fontSize,
-                Location = _loc,
+                Location = location,
                 Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2),
                 NeedSeparator = true,
                 FontWeight = BkFontWeight.Bold,
@@ -161,7 +161,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height + 15);
+            location.Offset(0, el.Height + 15);
 
             el = new TextElement(
                 string.Empty,
@@ -171,7 +171,7 @@ namespace Fenvovia.Reporting.Factory
             el.Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2);
             el.NeedSeparator = false;
             el.FontWeight = BkFontWeight.Bold;
-            el.Location = _loc;
+            el.Location = location;
             
             FormattedTextSettings ownershipUnderline = default(FormattedTextSettings);
 
@@ -235,7 +235,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height);
+            location.Offset(0, el.Height);
 
             string relationTextBlock = string.Empty;
 
@@ -256,7 +256,7 @@ namespace Fenvovia.Reporting.Factory
             el.Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2);
             el.NeedSeparator = true;
             el.FontWeight = BkFontWeight.Bold;
-            el.Location = _loc;
+            el.Location = location;
 
             if (PageData.Ownership != Ownership.Self && PageData.Relation != null)
             {
@@ -272,7 +272,7 @@ namespace Fenvovia.Reporting.Factory
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height + 5);
+            location.Offset(0, el.Height + 5);
 
             el = new TextElement(
                 string.Empty,
@@ -282,12 +282,12 @@ namespace Fenvovia.Reporting.Factory
             el.FontSize = fontSize;
             el.Width = PageSize.Width - (Padding.Left == 0 ? 95 : Padding.Left) - (Padding.Right == 0 ? 76 : Padding.Right * 2);
             el.NeedSeparator = true;
-            el.Location = _loc;
+            el.Location = location;
             el.FontWeight = BkFontWeight.Bold;
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height + 5);
+            location.Offset(0, el.Height + 5);
 
             el = new TextElement(
                 string.Empty,
@@ -299,12 +299,12 @@ namespace Fenvovia.Reporting.Factory
                 NeedSeparator = true,
                 FontSize = fontSize,
                 FontWeight = BkFontWeight.Bold,
-                Location = _loc
+                Location = location
             };
 
             elements.Add(el);
 
-            _loc.Offset(0, el.Height);
+            location.Offset(0, el.Height);
 
             el = new TextElement(
                 string.Empty,
@@ -316,12 +316,12 @@ namespace Fenvovia.Reporting.Factory
                 NeedSeparator = true,
                 FontSize = fontSize,
                 FontWeight = BkFontWeight.Bold,
-                Location = _loc
+                Location = location
             };
 
             elements.Add(el);
             
-            _loc.Offset(0, el.Height + 20);
+            location.Offset(0, el.Height + 20);
 
             el = new TextElement(
                 string.Empty,
@@ -329,11 +329,11 @@ namespace Fenvovia.Reporting.Factory
                 string.Empty,
                 _drawingContext);
             el.FontSize = fontSize;
-            el.Location = _loc;
+            el.Location = location;
 
             elements.Add(el);
             int dateOffsetY = -3;
-            _loc.Offset(el.TextWidth + 10, dateOffsetY);
+            location.Offset(el.TextWidth + 10, dateOffsetY);
 
             el = new TextElement(
                string.Empty,
@@ -344,11 +344,11 @@ namespace Fenvovia.Reporting.Factory
                 FontSize = fontSize + 2,
                 TextAlignment = BkTextAlignment.Left,
                 FontWeight = BkFontWeight.Bold,
-                Location = _loc
+                Location = location
             };
 
             elements.Add(el);
-            _loc.Offset(el.TextWidth + 10, -dateOffsetY);
+            location.Offset(el.TextWidth + 10, -dateOffsetY);
             
             el = new TextElement(
                 string.Empty,
@@ -356,11 +356,11 @@ namespace Fenvovia.Reporting.Factory
                 string.Empty,
                 _drawingContext);
             el.FontSize = fontSize;
-            el.Location = _loc;
+            el.Location = location;
 
             elements.Add(el);
 
-            _loc.Offset(el.TextWidth + 10, dateOffsetY);
+            location.Offset(el.TextWidth + 10, dateOffsetY);
 
             el = new TextElement(
                 string.Empty,
@@ -371,13 +371,13 @@ namespace Fenvovia.Reporting.Factory
                 FontSize = fontSize + 2,
 
                 TextAlignment = BkTextAlignment.Left,
-                Location = _loc,
+                Location = location,
                 FontWeight = BkFontWeight.Bold
             };
 
             elements.Add(el);
 
-            _loc.Offset(el.TextWidth + 5, -dateOffsetY);
+            location.Offset(el.TextWidth + 5, -dateOffsetY);
 
             el = new TextElement(
                 string.Empty,
@@ -386,11 +386,11 @@ namespace Fenvovia.Reporting.Factory
                 _drawingContext);
 
             el.FontSize = fontSize;
-            el.Location = _loc;
+            el.Location = location;
 
             elements.Add(el);
 
-            _loc = new BkPoint(Padding.Left, _loc.Y + el.Height);
+            location = new BkPoint(Padding.Left, location.Y + el.Height);
 
             el = new TextElement(
                 string.Empty,
@@ -398,10 +398,10 @@ namespace Fenvovia.Reporting.Factory
                 string.Empty,
                 _drawingContext);
             el.FontSize = fontSize;
-            el.Location = _loc;
+            el.Location = location;
             elements.Add(el);
 
-            _loc.Offset(el.TextWidth + 10, 0);
+            location.Offset(el.TextWidth + 10, 0);
 
             el = new TextElement(
                 string.Empty,
@@ -410,14 +410,14 @@ namespace Fenvovia.Reporting.Factory
                 _drawingContext)
             {
                 FontSize = fontSize,
-                Location = _loc,
+                Location = location,
                 Width = PageSize.Width - (Padding.Left) - (Padding.Right * 2) - ((TextElement)elements[elements.Count - 1]).TextWidth - 10,
                 FontWeight = BkFontWeight.Bold
             };
         
             elements.Add(el);
 
-            _loc = new BkPoint(Padding.Left, _loc.Y + el.Height);
+            location = new BkPoint(Padding.Left, location.Y + el.Height);
 
             el = new TextElement(
                 string.Empty,
@@ -425,7 +425,7 @@ namespace Fenvovia.Reporting.Factory
                 string.Empty,
                 _drawingContext);
 
-            el.Location = _loc;
+            el.Location = location;
             el.FormattedTextSettings = new FormattedTextSettings[]
             {
                 new FormattedTextSettings(
