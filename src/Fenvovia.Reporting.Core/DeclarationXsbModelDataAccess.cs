@@ -101,18 +101,18 @@ namespace Fenvovia.Reporting
         {
             var list = new List<FinancialObligation>();
 
-            foreach (var finOb in finObligationCollection)
+            foreach (var obligation in finObligationCollection)
             {
-                var finobl = new FinancialObligation();
-                finobl.Content = finOb.СодержаниеОбязательства;
-                finobl.CreditorOrDebtor = finOb.ВтораяСторонаОбязательстваДляПечати;
-                finobl.Grounds = finOb.ОснованиеВозникновения;
-                finobl.Sum = (double)(finOb.СуммаОбязательства ?? 0);
-                finobl.Size = (double)(finOb.РазмерОбязательства ?? 0);
-                finobl.Conditions = finOb.УсловиеОбязательства;
-                finobl.СрочноеОбязательство = finOb;
+                var obligationItem = new FinancialObligation();
+                obligationItem.Content = obligation.СодержаниеОбязательства;
+                obligationItem.CreditorOrDebtor = obligation.ВтораяСторонаОбязательстваДляПечати;
+                obligationItem.Grounds = obligation.ОснованиеВозникновения;
+                obligationItem.Sum = (double)(obligation.СуммаОбязательства ?? 0);
+                obligationItem.Size = (double)(obligation.РазмерОбязательства ?? 0);
+                obligationItem.Conditions = obligation.УсловиеОбязательства;
+                obligationItem.СрочноеОбязательство = obligation;
 
-                list.Add(finobl);
+                list.Add(obligationItem);
             }
 
             return list;
