@@ -117,7 +117,7 @@ namespace Fenvovia.Reporting
             }
             catch (Exception e)
             {
-                throw new Exception($"{e.Message}. QRCodes.Count = {this._qrCodes.Count}. _next = {this._next}");
+                throw new Exception($"{e.Message}. QRCodes.Count = {this._qrCodes?.Count}. _next = {this._next}");
             }
         }
 

@@ -143,7 +143,10 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
                 table.RemoveRow(table.RowCount);
                 PreparePageData();
                 _row = i;
-                _otherSourceIndex -= 1;
+                if (!source.IsPrincipalSource)
+                {
+                    _otherSourceIndex -= 1;
+                }
                 _pageBreak = true;
                 break;
             }
@@ -170,8 +173,15 @@ public class ProfitPartFactory : PageFactoryGeneric<ProfitDto>
             {
                 table.RemoveRow(table.RowCount);
                 table.RemoveRow(table.RowCount);
+                if (!PageData.Profit.IsOtherSources)
+                {
+                    table.RemoveRow(table.RowCount);
+                }
                 _row = PageData.Profit.Source.Count - 1;
-                _otherSourceIndex -= 1;
+                if (!PageData.Profit.Source[_row].IsPrincipalSource)
+                {
+                    _otherSourceIndex -= 1;
+                }
                 PreparePageData();
                 _pageBreak = true;
             }

@@ -49,14 +49,15 @@ namespace Fenvovia.Reporting.PageModel
         public void AddCell(int row, int column, string value, BkTextAlignment textAlignment, BkFontWeight fontWeight, double fontSize, bool rowSpan = false, bool topAlignment = false)
         {
             TableCell cell = CreateCell(row, column, value);
+            cell.Text.FontSize = fontSize;
             cell.Width = Columns[column].Width;
             cell.Text.Width = Columns[column].Width - 10;
             cell.Text.TextAlignment = textAlignment;
             cell.Text.FontWeight = fontWeight;
             cell.RowSpan = rowSpan;
             Cells.Add(cell);
-            cell.Text.Location = new BkPoint(cell.Location.X + 5.0, cell.Location.Y + (topAlignment ? 8.0 : cell.Height / 2.0 - cell.Text.TextHeight / 2.0));
             cell.Text.FontSize = cell.FontSize;
+            cell.Text.Location = new BkPoint(cell.Location.X + 5.0, cell.Location.Y + (topAlignment ? 8.0 : cell.Height / 2.0 - cell.Text.TextHeight / 2.0));
         }
 
         public double GetRowHeight(int rowIndex)

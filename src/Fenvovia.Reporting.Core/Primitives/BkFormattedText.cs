@@ -85,6 +85,8 @@ namespace Fenvovia.Reporting.Primitives
         }
         private BkTextRun CreateTextRun(int startIndex, int count)
         {
+            // A run set inside a longer one starts from that run's style.
+            var outer = _textRuns.FirstOrDefault(entry => entry.Key.Start <= startIndex && entry.Key.Start + entry.Key.Length >= startIndex + count).Value;
             foreach (var entry in _textRuns.ToDictionary(entry => entry.Key, entry => entry.Value))
             {
                 var entryStart = entry.Key.Start; var entryEnd = entry.Key.Start + entry.Key.Length - 1;
@@ -110,9 +112,10 @@ namespace Fenvovia.Reporting.Primitives
 
             var run = new BkTextRun()
             {
-                FontStyle = BkFontStyle.Normal,
-                FontWeight = FontWeight,
-                FontSize = FontSize
+                FontStyle = outer?.FontStyle ?? BkFontStyle.Normal,
+                FontWeight = outer?.FontWeight ?? FontWeight,
+                FontSize = outer?.FontSize ?? FontSize,
+                TextDecoration = outer?.TextDecoration
             };
             _textRuns.Add(new BkSpan(startIndex, count), run);
             return run;
@@ -126,7 +129,7 @@ namespace Fenvovia.Reporting.Primitives
 
             for (var i = 0; i < _text.Length; i++) // check dugih rijeci (razmak poslije C poremeti formatiranje teksta:TextRuns, Text, išta --> zato stuffing)
             {
-                if (_text[i] == ' ' || _text[i] == '\n' || _text[i] == '\u200B')
+                if (_text[i] == ' ' || _text[i] == '\n' || _text[i] == '\r' || _text[i] == '\t' || _text[i] == '\u200B')
                 {
                     if (currWord.Length > longWordMinLen) checkWordLengthAndPlanStuffing(currWord, wordStart, drawingContext);
                     wordStart = i + 1;
@@ -316,7 +319,7 @@ namespace Fenvovia.Reporting.Primitives
         public static string getCacheKey(string text, double fontSize, BkFontWeight fontWeight, double maxTextWidth, BkBrush brush, BkTextAlignment alignment,
             FormattedTextSettings[] settings)
         {
-            var md5 = System.Security.Cryptography.MD5.Create();
+            using var md5 = System.Security.Cryptography.MD5.Create();
             var keySb = new StringBuilder();
             keySb.Append(string.IsNullOrEmpty(text) ? "" : text); keySb.Append("|");
             keySb.Append(fontSize); keySb.Append("|");
