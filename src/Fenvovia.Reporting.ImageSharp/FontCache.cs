@@ -9,14 +9,17 @@ namespace Fenvovia.Reporting
 
         public static Font GetFont(string name, float fontSize)
         {
-            if (!FontMap.TryGetValue((name, fontSize), out var font))
+            lock (FontMap)
             {
-                font = SystemFonts.CreateFont(name, fontSize);
+                if (!FontMap.TryGetValue((name, fontSize), out var font))
+                {
+                    font = SystemFonts.CreateFont(name, fontSize);
 
-                FontMap.Add((name, fontSize), font);
+                    FontMap.Add((name, fontSize), font);
+                }
+
+                return font;
             }
-
-            return font;
         }
     }
 }

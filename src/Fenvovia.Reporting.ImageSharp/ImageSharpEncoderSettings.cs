@@ -16,7 +16,7 @@ namespace Fenvovia.Reporting {
             writer.Renderer = new ImageSharpRenderer<Rgb24>();
             if (data.Length == 12)
                 data = OneDimensionalCodeWriter.CalculateChecksumDigitModulo10(data);
-            var barcode = writer.Write(data);
+            using var barcode = writer.Write(data);
             using (var memoryStream = new MemoryStream()) {
                 barcode.SaveAsBmp(memoryStream);
                 memoryStream.Position = 0;

@@ -65,8 +65,8 @@ namespace Fenvovia.Reporting {
             return Color.FromPixel(new L8(userColorByte));
         }
         
-        public static Pen ToImageSharpPen(this BkPen? pen) {
-            return pen?.ToImageSharpPen(null);
+        public static Pen ToImageSharpPen(this BkPen? pen, ImageSharpDrawingContext drawingContext) {
+            return pen?.ToImageSharpPen(drawingContext);
         }
 
         public static Pen ToImageSharpPen(this BkPen pen, ImageSharpDrawingContext drawingContext) {

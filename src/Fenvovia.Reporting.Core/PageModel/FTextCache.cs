@@ -11,29 +11,32 @@ namespace Fenvovia.Reporting.PageModel
 
         public BkFormattedText GetFormattedText(string text, double fontSize, BkFontWeight fontWeight, double maxTextWidth, BkBrush brush, BkTextAlignment alignment)
         {
-            IDictionary<string, CacheItem> itemsByKey;
-            if (!_cache.TryGetValue(text, out itemsByKey))
+            lock (_cache)
             {
-                itemsByKey = new Dictionary<string, CacheItem>();
-                _cache.Add(text, itemsByKey);
-            }
-            string key = $"{brush}|{alignment}|{fontWeight}|{fontSize:F2}|{maxTextWidth:F2}";
-            CacheItem item;
-            if (!itemsByKey.TryGetValue(key, out item))
-            {
-                BkFormattedText bkFormattedText = new BkFormattedText(text, fontSize * 96.0 / 72.0, brush);
-                if (maxTextWidth > 0.0)
+                IDictionary<string, CacheItem> itemsByKey;
+                if (!_cache.TryGetValue(text, out itemsByKey))
                 {
-                    bkFormattedText.MaxTextWidth = maxTextWidth;
+                    itemsByKey = new Dictionary<string, CacheItem>();
+                    _cache.Add(text, itemsByKey);
                 }
-                bkFormattedText.SetFontWeight(fontWeight);
-                bkFormattedText.Trimming = BkTextTrimming.None;
-                bkFormattedText.TextAlignment = alignment;
-                item = new CacheItem(bkFormattedText);
-                itemsByKey.Add(key, item);
+                string key = $"{brush}|{alignment}|{fontWeight}|{fontSize:F2}|{maxTextWidth:F2}";
+                CacheItem item;
+                if (!itemsByKey.TryGetValue(key, out item))
+                {
+                    BkFormattedText bkFormattedText = new BkFormattedText(text, fontSize * 96.0 / 72.0, brush);
+                    if (maxTextWidth > 0.0)
+                    {
+                        bkFormattedText.MaxTextWidth = maxTextWidth;
+                    }
+                    bkFormattedText.SetFontWeight(fontWeight);
+                    bkFormattedText.Trimming = BkTextTrimming.None;
+                    bkFormattedText.TextAlignment = alignment;
+                    item = new CacheItem(bkFormattedText);
+                    itemsByKey.Add(key, item);
+                }
+                item.Increment();
+                return item.FormattedText;
             }
-            item.Increment();
-            return item.FormattedText;
         }
 
         private class CacheItem
